@@ -1,0 +1,59 @@
+using System.Xml.Serialization;
+using System.Windows.Forms;
+using System;
+using System.IO;
+using System.Xml.Schema;
+using Microsoft.Win32;
+using MarkupConverter;
+using BrightIdeasSoftware;
+
+namespace BradeFen
+{
+    public partial class Form1 : Form
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool WriteMessageFile(string ListedRecipients, byte[] messageStream)
+        {
+            try
+            {
+                FileStream outfile = new FileStream(ListedRecipients, FileMode.Create, FileAccess.Write);
+                outfile.Write(messageStream, 0, messageStream.Length);
+                outfile.Close();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error in writting msg. \n\n ", ex.ToString());
+            }
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private string ConvertRtfToHtml(string rtfString)
+        {
+            string output = "";
+            try
+            {
+                MethodInvoker methodInvoker = null;
+                MarkupConverter.MarkupConverter1 markupConverter = new MarkupConverter.MarkupConverter1();
+                if (this.EPswn4OyLj.InvokeRequired)
+                {
+                    this.EPswn4OyLj.Invoke(
+                        methodInvoker ?? (methodInvoker = new MethodInvoker(() => {
+                            output = markupConverter.ConvertRtfToHtml(rtfString);
+                        }))
+                    );
+                }
+                else
+                {
+                    output = markupConverter.ConvertRtfToHtml(rtfString);
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, this.En2ciM83iC.pd_title);
+            }
+            return output;
+        }
+    }
+}

@@ -1,0 +1,416 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email.Mapi;
+using System.ComponentModel;
+using Microsoft.Exchange.WebServices.Data;
+using AutoUpdater;
+using Aspose.Email.Storage.Mbox;
+using Aspose.Email;
+
+namespace BradeFen
+{
+    public partial class Form1 : System.Windows.Forms.Form
+    {
+        private void ExitLinkLabel_LinkClicked(object sender, EventArgs e)
+        {
+            System.Windows.Forms.Application.Exit();
+        }
+
+        private void QuitToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.Application.Exit();
+        }
+
+        private void AddPSTFileToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            t6fZRXYKs(null, null);
+        }
+
+        private void CreatePSTFile(string strPSTFilePath, string CreateDisplayName)
+        {
+            if (!File.Exists(strPSTFilePath))
+            {
+                MlxcXKDFYx = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
+            }
+            else
+            {
+                try
+                {
+                    MlxcXKDFYx = PersonalStorage.FromFile(strPSTFilePath, true);
+                }
+                catch
+                {
+                    File.Delete(strPSTFilePath);
+                    MlxcXKDFYx = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
+                }
+            }
+            if (CreateDisplayName != "")
+            {
+                MlxcXKDFYx.Store.ChangeDisplayName(CreateDisplayName);
+                try
+                {
+                    MlxcXKDFYx.CreatePredefinedFolder("My Contacts", StandardIpmFolder.Contacts);
+                    MlxcXKDFYx.CreatePredefinedFolder("My Calendar", StandardIpmFolder.Calendar);
+                    MlxcXKDFYx.CreatePredefinedFolder("My Tasks", StandardIpmFolder.Tasks);
+                    MlxcXKDFYx.CreatePredefinedFolder("Deleted Items", StandardIpmFolder.DeletedItems);
+                    MlxcXKDFYx.CreatePredefinedFolder("Sent Items", StandardIpmFolder.SentItems);
+                    MlxcXKDFYx.CreatePredefinedFolder("Outbox", StandardIpmFolder.Outbox);
+                    MlxcXKDFYx.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        private void DisposePST()
+        {
+            try
+            {
+                MlxcXKDFYx.Dispose();
+            }
+            catch
+            {
+            }
+        }
+
+        public string getPSTPath(string SelectedFolder)
+        {
+            string strPSTFilePath = (h9xctT1uyW + "\\" + IULwmMhSiF) + ".pst";
+            if (File.Exists(strPSTFilePath))
+            {
+                string strCreateDisplayName;
+                System.DateTime thistime = System.DateTime.Now;
+                strCreateDisplayName = thistime.ToString();
+                strCreateDisplayName = strCreateDisplayName.Replace(":", "");
+                strCreateDisplayName = strCreateDisplayName.Replace("\\", "");
+                strCreateDisplayName = strCreateDisplayName.Replace(".", "");
+                strCreateDisplayName = strCreateDisplayName.Replace(" ", "");
+                strPSTFilePath = (h9xctT1uyW + "\\" + IULwmMhSiF + strCreateDisplayName) + ".pst";
+            }
+            return strPSTFilePath;
+        }
+
+        private string CreateChildFolder(string ParentFolder, string ChildFolder)
+        {
+            string[] pathParts = ParentFolder.Split(Path.DirectorySeparatorChar);
+            if ((ChildFolder == "Inbox"  || ChildFolder.ToLower().Contains("inbox") || ChildFolder.ToLower().Contains("posteingang")))
+                ChildFolder = "Inbox";
+            else if (ChildFolder == "Sent Items" || ChildFolder == "sent" || ChildFolder.ToLower().Contains("sent") || ChildFolder.ToLower().Contains("mails"))
+                ChildFolder = "Sent Items";
+            else if (ChildFolder == "Appointment" || ChildFolder == "appointment" || ChildFolder.ToLower().Contains("appointment"))
+                ChildFolder = "Calendar";
+            else if (ChildFolder == "Contact" || ChildFolder == "Contacts" || ChildFolder.ToLower().Contains("contact"))
+                ChildFolder = "Contacts";
+            else if (ChildFolder == "Task" || ChildFolder == "task" || ChildFolder.ToLower().Contains("task"))
+                ChildFolder = "Tasks";
+            FolderInfo root = MlxcXKDFYx.RootFolder;
+
+            foreach (string singlepath in pathParts)
+            {
+                if (MlxcXKDFYx != null)
+                {
+                    try
+                    {
+                        System.Collections.Generic.IEnumerable<FolderInfo> subs = root.EnumerateFolders();
+                        bool psti = false;
+                        foreach (FolderInfo subfol in subs)
+                        {
+                            if (subfol.DisplayName == singlepath)
+                            {
+                                psti = true;
+                                root = subfol;
+                            }
+                        }
+                        if (!psti)
+                        {
+                            if (singlepath == "Sent Items")
+                            {
+                                ChildFolder = "Inbox";
+                            }
+                            else if (ChildFolder == "")
+                            {
+                                if (singlepath == "Deleted Items")
+                                    ChildFolder = "Inbox";
+                                else if (singlepath == "My Calendar")
+                                    ChildFolder = "Tasks";
+                                else if (singlepath == "My Contacts")
+                                    ChildFolder = "Inbox";
+                                else if (singlepath == "My Tasks")
+                                    ChildFolder = "Sent Items";
+                                else if (singlepath == "Contact")
+                                    ChildFolder = "Contacts";
+                                else if (singlepath == "Drafts")
+                                    ChildFolder = "Calendar";
+                                else
+                                    ChildFolder = "Inbox";
+                            }
+                            root = root.AddSubFolder(singlepath, ChildFolder);
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            return MlxcXKDFYx.RootFolder.RetrieveFullPath();
+        }
+
+        private string CreateChildFolder1(string ParentFolder)
+        {
+            try
+            {
+                string[] pathParts = ParentFolder.Split(Path.DirectorySeparatorChar);
+                FolderInfo root = MlxcXKDFYx.RootFolder;
+
+                foreach (string singlepath in pathParts)
+                {
+                    if (MlxcXKDFYx != null)
+                    {
+                        try
+                        {
+                            System.Collections.Generic.IEnumerable<FolderInfo> subs = root.EnumerateFolders();
+                            bool psti = false;
+                            foreach (FolderInfo subfol in subs)
+                            {
+                                if (subfol.DisplayName == singlepath)
+                                {
+                                    psti = true;
+                                    root = subfol;
+                                }
+                            }
+                            if (!psti)
+                            {
+                                root = root.AddSubFolder(singlepath);
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+                iJfcD3nDqP = root;
+            }
+            catch
+            {
+            }
+            return iJfcD3nDqP.RetrieveFullPath();
+        }
+
+        private void DoBackup123(object thisobject, DoWorkEventArgs e)
+        {
+            MboxrdStorageWriter MboxWriter = null;
+            string MyPath = "";
+            jyqcq4OO6A = thisobject as System.ComponentModel.BackgroundWorker;
+            System.Threading.Thread.Sleep(500);
+            if (jLjwCh7Mro.InvokeRequired)
+            {
+                jLjwCh7Mro.Invoke(new MethodInvoker(fZjwJ0XktF));
+            }
+            else
+            {
+                if (yFDc6BNgcx == "forward")
+                {
+                    H8pc9QbL4b.trailMessage1 = "Emails are forwarded to your Inbox.";
+                }
+                else
+                {
+                    H8pc9QbL4b.trailMessage1 = "";
+                }
+                jLjwCh7Mro.Enabled = false;
+            }
+            try
+            {
+                if (EeocrN3Hom)
+                {
+                    IULwmMhSiF = (IULwmMhSiF.ToLower()).Replace(".pst", "");
+                    MyPath = (h9xctT1uyW + "\\" + IULwmMhSiF) + ".mbox";
+                    MboxWriter = new MboxrdStorageWriter(MyPath, false);
+                }
+                using (PersonalStorage personalStore = MXPc8xv8OH = PersonalStorage.FromFile(BAfwsVTPyP))
+                {
+                    if ((h0BwzLYjC9 == "export"))
+                    {
+                        foreach (clsFolderList subFolderPath in sKBcKISjbu)
+                        {
+                            if (subFolderPath.TreeNode.Checked == true)
+                            {
+                                try
+                                {
+                                    FolderInfo EnumFolder;
+                                    string tempfoldertosave;
+                                    string folderName;
+                                    EnumFolder = personalStore.GetFolderById(subFolderPath.folderInfo.EntryId);
+                                    tempfoldertosave = h9xctT1uyW + "\\" + jkCqV1ln2((EnumFolder.RetrieveFullPath()).ToString());
+                                    tempfoldertosave = (tempfoldertosave.Replace(".", "_"));
+                                    if (EeocrN3Hom == false)
+                                        Directory.CreateDirectory(tempfoldertosave);
+
+                                    if ((!EnumFolder.ContainerClass.ToLower().Contains("task") && !EnumFolder.ContainerClass.ToLower().Contains("appointment") && !EnumFolder.ContainerClass.ToLower().Contains("contact") && !EnumFolder.ContainerClass.ToLower().Contains("posteingang") && !EnumFolder.ContainerClass.ToLower().Contains("mails"))
+                                        )
+                                    {
+                                        folderName = ((EnumFolder.DisplayName.Replace(":", "_").Replace("\\", "_").Replace(" ", "_").Replace(".", "_")));
+                                        if (EeocrN3Hom == false)
+                                        {
+                                            MyPath = (tempfoldertosave + "\\" + folderName) + ".mbox";
+                                            MboxWriter = new MboxrdStorageWriter(MyPath, false);
+                                        }
+                                        try
+                                        {
+                                            if (jLjwCh7Mro.InvokeRequired)
+                                            {
+                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                            }
+                                            else
+                                            {
+                                                H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
+                                            }
+
+                                            System.Collections.Generic.IEnumerable<MessageInfo> messageInfoCollection = EnumFolder.GetContents();
+                                            if (jLjwCh7Mro.InvokeRequired)
+                                            {
+                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count() + 1; H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                            }
+                                            else
+                                            {
+                                                H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count() + 1;
+                                                H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
+                                            }
+                                            if (messageInfoCollection.Count() > 0)
+                                            {
+                                                int i = 0;
+                                                int counter = messageInfoCollection.Count();
+                                                foreach (MessageInfo info in messageInfoCollection)
+                                                {
+                                                    if (KEpcToKyw2)
+                                                        break;
+                                                    i++;
+                                                    if (yFDc6BNgcx != "export" && i > 30)
+                                                        break;
+                                                    try
+                                                    {
+                                                        var msg = personalStore.ExtractMessage(info);
+                                                        if (!msg.MessageClass.ToLower().Contains("task") && !msg.MessageClass.ToLower().Contains("appointment") && !msg.MessageClass.ToLower().Contains("contact") && !msg.MessageClass.ToLower().Contains("posteingang") && !msg.MessageClass.ToLower().Contains("mails"))
+                                                        {
+                                                            MailMessage mail = msg.ToMailMessage(new MailConversionOptions());
+                                                            MboxWriter.WriteMessage(mail);
+                                                        }
+                                                        if (jLjwCh7Mro.InvokeRequired)
+                                                        {
+                                                            jLjwCh7Mro.Invoke(new MethodInvoker(delegate { H8pc9QbL4b.ProgressValue = i; }));
+                                                        }
+                                                        else
+                                                        {
+                                                            H8pc9QbL4b.ProgressValue = i;
+                                                            if (msg.Subject != null)
+                                                                H8pc9QbL4b.prStatus = "Backup " + i + "." + counter + ". Email Subject: " + (msg.Subject).ToString() + "' folder. ";
+                                                        }
+                                                    }
+                                                    catch
+                                                    {
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        catch
+                                        {
+                                        }
+                                        if (EeocrN3Hom == false)
+                                            MboxWriter.Dispose();
+                                    }
+
+                                }
+                                catch
+                                {
+                                }
+                            }
+                        }
+                    }
+                }
+                if (EeocrN3Hom)
+                    MboxWriter.Dispose();
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+            string tempdestinationfile = lbmwhryNYu + "/empty.html";
+            if (System.IO.File.Exists(tempdestinationfile))
+            {
+                System.IO.File.Delete(tempdestinationfile);
+            }
+
+            using (StreamWriter tempfilecreator = new StreamWriter(tempdestinationfile, false, System.Text.Encoding.UTF8))
+            {
+                tempfilecreator.Write("File Not Found !!!");
+                tempfilecreator.Close();
+            }
+            if (jLjwCh7Mro.InvokeRequired)
+            {
+                jLjwCh7Mro.Invoke(new MethodInvoker(delegate
+                {
+                    if (tempdestinationfile != "")
+                    {
+                        if (System.IO.File.Exists(tempdestinationfile))
+                        {
+                            EPswn4OyLj.Url = (new System.Uri(tempdestinationfile));
+                        }
+                    }
+                    jLjwCh7Mro.Enabled = true;
+                }));
+            }
+            else
+            {
+                if (tempdestinationfile != "")
+                {
+                    if (System.IO.File.Exists(tempdestinationfile))
+                    {
+                        EPswn4OyLj.Url = (new System.Uri(tempdestinationfile));
+                    }
+                }
+                jLjwCh7Mro.Enabled = true;
+            }
+        }
+
+        private void ExportToPSTToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (jLjwCh7Mro.Nodes.Count == 0)
+            {
+                return;
+            }
+            KEpcToKyw2 = false;
+            ExportOption frm = new ExportOption();
+            frm.StartPosition = FormStartPosition.CenterParent;
+            IULwmMhSiF = Path.GetFileNameWithoutExtension(BAfwsVTPyP);
+            frm.pd = En2ciM83iC;
+            frm.FormClosed += delegate { ExecuteProcessPST(); };
+            frm.ShowDialog();
+        }
+
+        private void checkforUpdatesToolStripMenuItem1_Click(object sender, EventArgs e)
+        {
+            AutoUpdater.Form1 FrmCheckUpdate = new AutoUpdater.Form1();
+            FrmCheckUpdate.StartPosition = FormStartPosition.CenterParent;
+            FrmCheckUpdate.DCKJuLhc2A(En2ciM83iC);
+            FrmCheckUpdate.CCSJ08t3ha(fGHc7hjtCr);
+            FrmCheckUpdate.dWpJU6BTrG(yFDc6BNgcx);
+            FrmCheckUpdate.FormClosed += gRuwv7wLao;
+            FrmCheckUpdate.ShowDialog();
+        }
+
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            AutoUpdater.Form1 FrmCheckUpdate = new AutoUpdater.Form1();
+            FrmCheckUpdate.StartPosition = FormStartPosition.CenterParent;
+            FrmCheckUpdate.DCKJuLhc2A(En2ciM83iC);
+            FrmCheckUpdate.CCSJ08t3ha(fGHc7hjtCr);
+            FrmCheckUpdate.dWpJU6BTrG(yFDc6BNgcx);
+            FrmCheckUpdate.FormClosed += FTEwSAphXq;
+            FrmCheckUpdate.ShowDialog();
+        }
+    }
+}

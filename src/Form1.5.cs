@@ -1,0 +1,399 @@
+namespace BradeFen
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using System.IO;
+    using System.Text;
+    using System.Windows.Forms;
+    using Aspose.Email.Mapi;
+    using Aspose.Email.Storage.Pst;
+    using Microsoft.Exchange.WebServices.Data;
+    using BrightIdeasSoftware;
+    using System.Management;
+    using System.Security.Principal;
+    using System.Reflection;
+    using System.Globalization;
+    using System.Runtime.InteropServices;
+
+    public partial class Form1 : Form
+    {
+        Folder findOrCreateFolder(string folderPath, string folderClass)
+        {
+            try
+            {
+                string[] folderNames = folderPath.Split(new char[] { Path.DirectorySeparatorChar });
+
+                if (folderClass == "IPF.Appointment" || folderClass == "IPF.Appointment.Birthday")
+                    folderClass = "IPM.Appointment";
+                else if (folderClass == "IPF.Journal" || folderClass == "IPF.Activity")
+                    folderClass = "IPM.Activity";
+                else if (folderClass == "IPF.Task" || folderClass == "IPF.Task.Assignment")
+                    folderClass = "IPM.Task";
+                else if (folderClass == "Notes" || folderClass == "IPF.StickyNote")
+                    folderClass = "IPM.StickyNote";
+                else if (folderClass == "IPF.Contact" || folderClass == "IPF.Contact.MOC.QuickContacts")
+                    folderClass = "IPM.Contact";
+                else
+                    folderClass = "IPM.Note";
+
+                Folder parentFolder = Folder.Bind(peicxYijJC, WellKnownFolderName.MsgFolderRoot);
+
+                foreach (string folderName in folderNames)
+                {
+                    if (!string.IsNullOrEmpty(folderName) && peicxYijJC != null)
+                    {
+                        try
+                        {
+                            FindFoldersResults childFolders = peicxYijJC.FindFolders(parentFolder.Id, new FolderView(int.MaxValue));
+                            bool folderFound = false;
+                            foreach (Folder childFolder in childFolders)
+                            {
+                                if (childFolder.DisplayName == folderName)
+                                {
+                                    folderFound = true;
+                                    parentFolder = childFolder;
+                                }
+                            }
+
+                            if (!folderFound)
+                            {
+                                if (folderClass == "")
+                                {
+                                    if (folderName == "Inbox")
+                                        folderClass = "IPM.Note";
+                                    else if (folderName == "Contacts")
+                                        folderClass = "IPM.Contact";
+                                    else if (folderName == "Calendar")
+                                        folderClass = "IPM.Appointment";
+                                    else if (folderName == "Journal")
+                                        folderClass = "IPM.Activity";
+                                    else if (folderName == "Notes")
+                                        folderClass = "IPM.StickyNote";
+                                    else if (folderName == "Tasks")
+                                        folderClass = "IPM.Task";
+                                    else
+                                        folderClass = "IPM.Note";
+                                }
+
+                                Folder newFolder = new Folder(peicxYijJC);
+                                newFolder.DisplayName = folderName;
+                                newFolder.FolderClass = folderClass;
+                                newFolder.Save(parentFolder.Id);
+                                parentFolder = newFolder;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(ex.Message);
+                        }
+                    }
+                }
+
+                return parentFolder;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return null;
+            }
+        }
+
+        Folder createFolderFromPath(string folderPath, string folderClass)
+        {
+            Folder folder = null;
+            try
+            {
+                folder = findOrCreateFolder(folderPath, folderClass);
+                return folder;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                folder = Folder.Bind(peicxYijJC, WellKnownFolderName.Inbox);
+                return folder;
+            }
+        }
+
+        void loadPst(object sender, DoWorkEventArgs e)
+        {
+
+            if (peicxYijJC == null)
+                return;
+
+            if (File.Exists(BAfwsVTPyP))
+            {
+                String messagesStatus;
+                try
+                {
+                    if (jLjwCh7Mro.InvokeRequired)
+                    {
+                        jLjwCh7Mro.Invoke((MethodInvoker)(() => H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee));
+                    }
+                    else
+                    {
+                        H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+                    }
+
+                    using (rcdcacodN7 = PersonalStorage.FromFile(BAfwsVTPyP))
+                    {
+                        //since the list is generated and this iterator is the only one which performs processing, 
+                        //we don't lock the below list
+                        foreach (clsFolderList clsFolder in this.sKBcKISjbu)
+                        {
+                            if (jLjwCh7Mro.InvokeRequired)
+                            {
+                                jLjwCh7Mro.Invoke((MethodInvoker)(() => H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee));
+                            }
+                            else
+                            {
+                                H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+                            }
+
+                            if (clsFolder.TreeNode.Checked)
+                            {
+                                FolderInfo folderInfo = rcdcacodN7.GetFolderById(clsFolder.folderInfo.EntryId);
+                                messagesStatus = folderInfo.RetrieveFullPath().ToString();
+                                messagesStatus = messagesStatus.Replace("ROOT_FOLDER\\", "");
+                                messagesStatus = messagesStatus.Replace("ROOT_FOLDER/", "");
+
+
+                                RXfcv5SSUr = createFolderFromPath(messagesStatus, folderInfo.ContainerClass);
+                                try
+                                {
+                                    if (V4IwYAMl8f.InvokeRequired)
+                                    {
+                                        V4IwYAMl8f.Invoke((MethodInvoker)(() => H8pc9QbL4b.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait..."));
+                                    }
+                                    else
+                                    {
+                                        H8pc9QbL4b.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait...";
+                                    }
+
+                                    Collection<MessageInfo> messageInfoCollection = folderInfo.GetContents();
+
+                                    if (V4IwYAMl8f.InvokeRequired)
+                                    {
+                                        V4IwYAMl8f.Invoke((MethodInvoker)(() =>
+                                        {
+                                            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                                            H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                        }));
+                                    }
+                                    else
+                                    {
+                                        H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                                        H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                    }
+
+
+                                    if (messageInfoCollection.Count > 0)
+                                    {
+                                        int i = 0;
+                                        int counter = messageInfoCollection.Count;
+
+                                        foreach (MessageInfo messageInfo in messageInfoCollection)
+                                        {
+                                            if ((yFDc6BNgcx == sLicense) && (i > 30)) // for limistaion
+                                            {
+                                                break;
+                                            }
+                                            try
+                                            {
+                                                MapiMessage message = rcdcacodN7.ExtractMessage(messageInfo);
+
+                                                if (!message.MessageClass.ToLower().Contains("meeting"))
+                                                {
+                                                    moveMapiFilestoExchangeBox(message.MessageClass, message);
+                                                }
+
+
+
+                                                // Increment the counter var to maxvalue
+                                                i++;
+                                                if (V4IwYAMl8f.InvokeRequired)
+                                                {
+                                                    V4IwYAMl8f.Invoke((MethodInvoker)(() =>
+                                                    {
+                                                        H8pc9QbL4b.ProgressValue = i;
+                                                        if (message.Subject != null)
+                                                            H8pc9QbL4b.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
+                                                    }));
+                                                }
+                                                else
+                                                {
+                                                    H8pc9QbL4b.ProgressValue = i;
+                                                    if (message.Subject != null)
+                                                        H8pc9QbL4b.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
+                                                }
+                                            }
+                                            catch { }
+
+                                        }
+                                    }
+                                }
+                                catch
+                                {
+                                }
+
+                            }
+
+                        }
+                    }
+
+
+                    string tempbodysavepath = lbmwhryNYu + "\\tempbody.htm";
+                    if (File.Exists(tempbodysavepath))
+                        File.Delete(tempbodysavepath);
+                    using (StreamWriter spw = new StreamWriter(tempbodysavepath, false, Encoding.UTF8))
+                    {
+                        spw.Write("");
+                        spw.Close();
+                    }
+
+
+
+
+                    if (jLjwCh7Mro.InvokeRequired)
+                    {
+                        jLjwCh7Mro.Invoke((MethodInvoker)(() =>
+                        {
+                            if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
+                                EPswn4OyLj.Url = new Uri(tempbodysavepath);
+                            jLjwCh7Mro.Enabled = true;
+                        }));
+
+                    }
+                    else
+                    {
+                        if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
+                            EPswn4OyLj.Url = new Uri(tempbodysavepath);
+                        jLjwCh7Mro.Enabled = true;
+
+                    }
+                }
+                catch
+                {
+
+                }
+
+
+            }
+        }
+
+
+
+        void moveMapiFilestoExchangeBox(string Folderclass, MapiMessage ipMapiMessage)
+        {
+
+            try
+            {
+                if (RXfcv5SSUr != null)
+                {
+
+
+                    try
+                    {
+                        if (Folderclass == "IPM.Appointment" || Folderclass == "IPM.Schedule.Meeting.Request")
+                        {
+                            SetAppointmentMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                        }
+                        else if (Folderclass == "IPM.Contact" || Folderclass == "IPM.Contact.MOC.QuickContacts")
+                        {
+                            SetContactMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                        }
+                        else if (Folderclass == "IPM.Task" || Folderclass == "IPM.Task.Assignment")
+                        {
+                            SetTaskMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                        }
+                        else if (Folderclass == "IPM.StickyNote" || Folderclass == "IPM.Note.StickyNote")
+                        {
+                            setNotes(RXfcv5SSUr.Id, ipMapiMessage);
+                        }
+
+                        else
+                            SetEmailMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                    }
+                    catch (Exception)
+                    {
+
+                    }
+                }
+            }
+            catch
+            {
+
+
+            }
+        }
+
+        public String GetFormNumber()
+        {
+            Byte[] gguid = Guid.NewGuid().ToByteArray();
+            UInt32 unifiedNumber =
+               BitConverter.ToUInt32(gguid, 0) ^
+               BitConverter.ToUInt32(gguid, 4) ^
+               BitConverter.ToUInt32(gguid, 8) ^
+               BitConverter.ToUInt32(gguid, 12);
+            return unifiedNumber.ToString("X8");
+
+        }
+
+        void SetEmailMBX(FolderId folderId, MapiMessage ipMapiMessage)
+        {
+            try
+            {
+                string DestinationFilePathts = lbmwhryNYu + @"\" + GetFormNumber() + ".eml";
+
+
+                ipMapiMessage.Save(DestinationFilePathts, Aspose.Email.SaveOptions.DefaultEml);
+
+                EmailMessage emailMessage = new EmailMessage(peicxYijJC);
+
+
+                using (FileStream mailFileStream = new FileStream(DestinationFilePathts, FileMode.Open, FileAccess.Read))
+                {
+                    byte[] mailBytes = new byte[mailFileStream.Length];
+                    int iMailBytesLen = (int)mailFileStream.Length;
+                    int iMailBytes_Offset = 0;
+                    while (iMailBytesLen > 0)
+                    {
+                        int Numberofbytesread = mailFileStream.Read(mailBytes, iMailBytes_Offset, iMailBytesLen);
+                        if (Numberofbytesread == 0)
+                            break;
+                        iMailBytes_Offset += Numberofbytesread;
+                        iMailBytesLen -= Numberofbytesread;
+                    }
+                    emailMessage.MimeContent = new MimeContent("UTF-8", mailBytes);
+                    mailFileStream.Close();
+                }
+
+
+
+
+
+                ExtendedPropertyDefinition PropDefinition = new ExtendedPropertyDefinition(0xE07, Microsoft.Exchange.WebServices.Data.MapiPropertyType.Integer);
+
+
+                emailMessage.SetExtendedProperty(PropDefinition, 0x00000001);
+
+                try
+                {
+                    emailMessage.Save(folderId);
+                    System.IO.File.Delete(DestinationFilePathts);
+                }
+                catch (Exception)
+                {
+
+                }
+                emailMessage = null;
+            }
+            catch (Exception x)
+            {
+
+                MessageBox.Show(x.Message);
+
+            }
+        }
+    }
+}

@@ -1,0 +1,705 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using System.IO.Compression;
+using System.Net.NetworkInformation;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Windows.Forms;
+
+using System.Management;
+
+using BradeFen;
+using Aspose.Email.Mapi;
+using Microsoft.Exchange.WebServices.Data;
+
+namespace BradeFen
+{
+    public partial class Form1 : Form
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Lsggx3cao(object i, EventArgs o)
+        {
+            System.Diagnostics.Process.Start(En2ciM83iC.pd_buyurl);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void MbE1xR30T(object i, EventArgs o)
+        {
+            System.Diagnostics.Process.Start(En2ciM83iC.pd_buyurl);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void kTpjbNdS4(object i, EventArgs o)
+        {
+            System.Diagnostics.Process.Start(En2ciM83iC.pd_helpurl);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void h18Vxwg3T(object i, EventArgs o)
+        {
+            w9kElLIiL();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void pc2hVnXCR(object i, SplitterEventArgs o)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void bs3s7Xa8Q(object i, PaintEventArgs o)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void eHOYYn5gP(FolderId i, MapiMessage o)
+        {
+            try
+            {
+                Microsoft.Exchange.WebServices.Data.Contact newcontact = new Microsoft.Exchange.WebServices.Data.Contact(peicxYijJC);
+
+                Aspose.Email.Mapi.MapiContact oldcontact = new Aspose.Email.Mapi.MapiContact();
+                Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry pysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
+                Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry Homepysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
+                Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry Otherpysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
+
+                Microsoft.Exchange.WebServices.Data.EmailAddress Email1 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
+                Microsoft.Exchange.WebServices.Data.EmailAddress Email2 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
+                Microsoft.Exchange.WebServices.Data.EmailAddress Email3 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
+                oldcontact = (MapiContact)o.ToMapiMessageItem();
+
+                string displayname = oldcontact.NameInfo.DisplayName;
+                if ((!string.IsNullOrEmpty(displayname)))
+                {
+                    try
+                    {
+                        newcontact.DisplayName = displayname;
+
+                    }
+                    catch{}
+
+                }
+
+                try
+                {
+                    newcontact.GivenName = oldcontact.NameInfo.GivenName;
+                    newcontact.MiddleName = oldcontact.NameInfo.MiddleName;
+                    newcontact.Surname = oldcontact.NameInfo.Surname;
+                    newcontact.FileAsMapping = Microsoft.Exchange.WebServices.Data.FileAsMapping.LastCommaFirst;
+                }catch{}
+                //Work
+                try
+                {
+                string workcompany = oldcontact.ProfessionalInfo.CompanyName;
+                if ((!string.IsNullOrEmpty(workcompany)))
+                {
+                    newcontact.CompanyName = workcompany;
+
+                }
+                string workdep = oldcontact.ProfessionalInfo.DepartmentName;
+                if ((!string.IsNullOrEmpty(workdep)))
+                {
+                    newcontact.Department = workdep;
+
+                }
+                string workmanager = oldcontact.ProfessionalInfo.ManagerName;
+                if ((!string.IsNullOrEmpty(workmanager)))
+                {
+                    newcontact.Manager = workmanager;
+
+                }
+                string workoffice = oldcontact.ProfessionalInfo.OfficeLocation;
+                if ((!string.IsNullOrEmpty(workoffice)))
+                {
+                    newcontact.OfficeLocation = workoffice;
+
+                }
+                string workprofess = oldcontact.ProfessionalInfo.Profession;
+                if ((!string.IsNullOrEmpty(workprofess)))
+                {
+                    newcontact.Profession = workprofess;
+
+                }
+                string worktitle = oldcontact.ProfessionalInfo.Title;
+                if ((!string.IsNullOrEmpty(worktitle)))
+                {
+                    newcontact.JobTitle = worktitle;
+
+                }
+                string workassist = oldcontact.ProfessionalInfo.Assistant;
+                if ((!string.IsNullOrEmpty(workassist)))
+                {
+                    newcontact.AssistantName = workassist;
+
+                }
+                string businessHomepage = oldcontact.PersonalInfo.BusinessHomePage;
+                if ((!string.IsNullOrEmpty(businessHomepage)))
+                {
+                    newcontact.BusinessHomePage = businessHomepage;
+
+                }
+                string spousename = oldcontact.PersonalInfo.SpouseName;
+                if ((!string.IsNullOrEmpty(spousename)))
+                {
+                    newcontact.SpouseName = spousename;
+
+                }
+                //Home
+                string homeaadress = oldcontact.PhysicalAddresses.HomeAddress.Address;
+                if ((!string.IsNullOrEmpty(homeaadress)))
+                {
+                    Homepysical.Street = homeaadress;
+
+                }
+                string homecity = oldcontact.PhysicalAddresses.HomeAddress.City;
+                if ((!string.IsNullOrEmpty(homecity)))
+                {
+                    Homepysical.City = homecity;
+                }
+                string homecountry = oldcontact.PhysicalAddresses.HomeAddress.Country;
+                if ((!string.IsNullOrEmpty(homecountry)))
+                {
+                    Homepysical.CountryOrRegion = homecountry;
+                }
+                string homecountrycode = oldcontact.PhysicalAddresses.HomeAddress.CountryCode;
+                if ((!string.IsNullOrEmpty(homecountrycode)))
+                {
+                    Homepysical.CountryOrRegion += homecountrycode;
+                }
+                string homezip = oldcontact.PhysicalAddresses.HomeAddress.PostalCode;
+                if ((!string.IsNullOrEmpty(homezip)))
+                {
+                    Homepysical.PostalCode = homezip;
+                }
+                string homestate = oldcontact.PhysicalAddresses.HomeAddress.StateOrProvince;
+                if ((!string.IsNullOrEmpty(homestate)))
+                {
+                    Homepysical.State = homestate;
+
+                }
+                string homestreet = oldcontact.PhysicalAddresses.HomeAddress.Street;
+                if ((!string.IsNullOrEmpty(homestreet)))
+                {
+                    Homepysical.Street = homestreet;
+
+                }
+                //Work
+                string businssaddress = oldcontact.PhysicalAddresses.WorkAddress.Address;
+                if ((!string.IsNullOrEmpty(businssaddress)))
+                {
+                    pysical.Street = businssaddress;
+
+                }
+                string businescity = oldcontact.PhysicalAddresses.WorkAddress.City;
+                if ((!string.IsNullOrEmpty(businescity)))
+                {
+                    pysical.City = businescity;
+
+                }
+                string businescountry = oldcontact.PhysicalAddresses.WorkAddress.Country;
+                if ((!string.IsNullOrEmpty(businescountry)))
+                {
+                    pysical.CountryOrRegion = businescountry;
+                }
+                string businesszip = oldcontact.PhysicalAddresses.WorkAddress.PostalCode;
+                if ((!string.IsNullOrEmpty(businesszip)))
+                {
+                    pysical.PostalCode = businesszip;
+                }
+                string businesstate = oldcontact.PhysicalAddresses.WorkAddress.StateOrProvince;
+                if ((!string.IsNullOrEmpty(businesstate)))
+                {
+                    pysical.State = businesstate;
+
+                }
+                string businesstreet = oldcontact.PhysicalAddresses.WorkAddress.Street;
+                if ((!string.IsNullOrEmpty(businesstreet)))
+                {
+                    pysical.Street = businesstreet;
+
+                }
+                //Other
+                string otheraddress = oldcontact.PhysicalAddresses.OtherAddress.Address;
+                if ((!string.IsNullOrEmpty(otheraddress)))
+                {
+                    Otherpysical.Street = otheraddress;
+
+                }
+                string othercity = oldcontact.PhysicalAddresses.OtherAddress.City;
+                if ((!string.IsNullOrEmpty(othercity)))
+                {
+                    Otherpysical.City = othercity;
+                }
+                string othercountry = oldcontact.PhysicalAddresses.OtherAddress.Country;
+                if ((!string.IsNullOrEmpty(othercountry)))
+                {
+                    Otherpysical.CountryOrRegion = othercountry;
+                }
+                string otherzip = oldcontact.PhysicalAddresses.OtherAddress.PostalCode;
+                if ((!string.IsNullOrEmpty(otherzip)))
+                {
+                    Otherpysical.PostalCode = otherzip;
+                }
+                string otherstate = oldcontact.PhysicalAddresses.OtherAddress.StateOrProvince;
+                if ((!string.IsNullOrEmpty(otherstate)))
+                {
+                    Otherpysical.State = otherstate;
+                }
+                string otherstreet = oldcontact.PhysicalAddresses.OtherAddress.Street;
+                if ((!string.IsNullOrEmpty(otherstreet)))
+                {
+                    Otherpysical.Street = otherstreet;
+                }
+
+                newcontact.PhysicalAddresses[Microsoft.Exchange.WebServices.Data.PhysicalAddressKey.Home] = Homepysical;
+                newcontact.PhysicalAddresses[Microsoft.Exchange.WebServices.Data.PhysicalAddressKey.Business] = pysical;
+                newcontact.PhysicalAddresses[Microsoft.Exchange.WebServices.Data.PhysicalAddressKey.Other] = Otherpysical;
+                }catch{}
+                try
+                {
+                bool isEmaildisplaynameempty = false;
+                string emaildisplayname = oldcontact.ElectronicAddresses.Email1.DisplayName;
+                if ((!string.IsNullOrEmpty(emaildisplayname)))
+                {
+                    Email1.Name = emaildisplayname;
+                    isEmaildisplaynameempty = true;
+                }
+                string emailaddress = oldcontact.ElectronicAddresses.Email1.EmailAddress;
+                if ((!string.IsNullOrEmpty(emailaddress)))
+                {
+                    Email1.Address = emailaddress;
+                    isEmaildisplaynameempty = true;
+                }
+                bool isemail2displaynameempty = false;
+                string email1displayname = oldcontact.ElectronicAddresses.Email2.DisplayName;
+                if ((!string.IsNullOrEmpty(email1displayname)))
+                {
+                    Email2.Name = email1displayname;
+                    isemail2displaynameempty = true;
+                }
+                string email1address = oldcontact.ElectronicAddresses.Email2.EmailAddress;
+                if ((!string.IsNullOrEmpty(email1address)))
+                {
+                    Email2.Address = email1address;
+                    isemail2displaynameempty = true;
+                }
+                bool isemail3displaynameempty = false;
+                string email2displayname = oldcontact.ElectronicAddresses.Email3.DisplayName;
+                if ((!string.IsNullOrEmpty(email2displayname)))
+                {
+                    Email3.Name = email2displayname;
+                    isemail3displaynameempty = true;
+                }
+                string email2address = oldcontact.ElectronicAddresses.Email3.EmailAddress;
+                if ((!string.IsNullOrEmpty(email2address)))
+                {
+                    Email3.Address = email2address;
+                    isemail3displaynameempty = true;
+                }
+                if (isEmaildisplaynameempty)
+                {
+                    newcontact.EmailAddresses[Microsoft.Exchange.WebServices.Data.EmailAddressKey.EmailAddress1] = Email1;
+                }
+                if (isemail2displaynameempty)
+                {
+                    newcontact.EmailAddresses[Microsoft.Exchange.WebServices.Data.EmailAddressKey.EmailAddress2] = Email2;
+                }
+                if (isemail3displaynameempty)
+                {
+                    newcontact.EmailAddresses[Microsoft.Exchange.WebServices.Data.EmailAddressKey.EmailAddress3] = Email3;
+                }
+                }catch{}
+                try
+                {
+                string telassistant = oldcontact.Telephones.AssistantTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telassistant)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.AssistantPhone] = telassistant;
+                }
+                string telbusiness1 = oldcontact.Telephones.Business2TelephoneNumber;
+                if ((!string.IsNullOrEmpty(telbusiness1)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessPhone2] = telbusiness1;
+                }
+                string telbusiness2 = oldcontact.Telephones.BusinessTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telbusiness2)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessPhone] = telbusiness2;
+                }
+                string telcallback = oldcontact.Telephones.CallbackTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telcallback)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.Callback] = telcallback;
+                }
+                string telcarphone = oldcontact.ElectronicAddresses.HomeFax.FaxNumber;
+                if ((!string.IsNullOrEmpty(telcarphone)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomeFax] = telcarphone;
+                }
+                string telcompanyfax = oldcontact.ElectronicAddresses.BusinessFax.FaxNumber;
+                if ((!string.IsNullOrEmpty(telcompanyfax)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessFax] = telcompanyfax;
+                }
+                string telcar = oldcontact.Telephones.CarTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telcar)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.CarPhone] = telcar;
+                }
+                string telcompany = oldcontact.Telephones.CompanyMainTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telcompany)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.CompanyMainPhone] = telcompany;
+                }
+                string telhome1 = oldcontact.Telephones.Home2TelephoneNumber;
+                if ((!string.IsNullOrEmpty(telhome1)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomePhone2] = telhome1;
+                }
+                string telhome2 = oldcontact.Telephones.HomeTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telhome2)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomePhone] = telhome2;
+                }
+                string telisdn = oldcontact.Telephones.IsdnNumber;
+                if ((!string.IsNullOrEmpty(telisdn)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.Isdn] = telisdn;
+                }
+                string telmobile = oldcontact.Telephones.MobileTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telmobile)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.MobilePhone] = telmobile;
+                }
+                string telother = oldcontact.Telephones.OtherTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telother)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.OtherTelephone] = telother;
+                }
+                string telpager = oldcontact.Telephones.PagerTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telpager)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.Pager] = telpager;
+                }
+                string telprimary = oldcontact.Telephones.PrimaryTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telprimary)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.PrimaryPhone] = telprimary;
+                }
+                string telradio = oldcontact.Telephones.RadioTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telradio)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.RadioPhone] = telradio;
+                }
+                string teltelex = oldcontact.Telephones.TelexNumber;
+                if ((!string.IsNullOrEmpty(teltelex)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.Telex] = teltelex;
+                }
+                string telttytdd = oldcontact.Telephones.TtyTddPhoneNumber;
+                if ((!string.IsNullOrEmpty(telttytdd)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.TtyTddPhone] = telttytdd;
+                }
+                string initiap = oldcontact.NameInfo.Initials;
+                if ((!string.IsNullOrEmpty(initiap)))
+                {
+                    newcontact.Initials = initiap;
+                }
+                string nickname = oldcontact.NameInfo.Nickname;
+                if ((!string.IsNullOrEmpty(nickname)))
+                {
+                    newcontact.NickName = nickname;
+                }
+                string body = oldcontact.Body;
+                if ((!string.IsNullOrEmpty(body)))
+                {
+                    newcontact.Body = body;
+                }
+                }catch{}
+                try
+                {
+                newcontact.Save(i);
+                }
+                catch (Exception ex)
+                {
+                }
+
+            }
+
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DeoljmRU6(FolderId i, MapiMessage o)
+        {
+            try
+            {
+                Microsoft.Exchange.WebServices.Data.Appointment newAppointment = new Microsoft.Exchange.WebServices.Data.Appointment(peicxYijJC);
+
+                Aspose.Email.Mapi.MapiCalendar mapiMsgBase = new Aspose.Email.Mapi.MapiCalendar();
+                try
+                {
+
+                    mapiMsgBase = (MapiCalendar)o.ToMapiMessageItem();
+
+
+                    newAppointment.Body = mapiMsgBase.Body;
+                    if (mapiMsgBase.Attachments.Count > 0)
+                    {
+                        foreach (Aspose.Email.Mapi.MapiAttachment attachment in mapiMsgBase.Attachments)
+                        {
+                            try
+                            {
+                                newAppointment.Attachments.AddFileAttachment(attachment.FileName, attachment.BinaryData);
+                            }
+                            catch { }
+                        }
+                    }
+                    newAppointment.Start = mapiMsgBase.StartDate;
+                    newAppointment.Subject = mapiMsgBase.Subject;
+                    newAppointment.Location = mapiMsgBase.Location;
+                    newAppointment.End = mapiMsgBase.EndDate;
+                   
+                }
+                catch { }
+                try
+                {
+
+                    newAppointment.Save(i);
+
+
+                }
+                catch (Exception ex)
+                {
+                    
+                }
+
+            }
+            catch (Exception ex)
+            {
+                
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void bs9IAKoRR(FolderId i, MapiMessage o)
+        {
+            try
+            {
+
+                Microsoft.Exchange.WebServices.Data.EmailMessage newMessage = new Microsoft.Exchange.WebServices.Data.EmailMessage(peicxYijJC);
+
+
+
+                try
+                {
+                    newMessage.Body = new Microsoft.Exchange.WebServices.Data.MessageBody(Microsoft.Exchange.WebServices.Data.BodyType.Text, o.Body);
+                    newMessage.ItemClass = MarkupConverter.MarkupConverter.CheckConvert(4110);
+
+                    newMessage.Subject = o.Subject;
+
+                }
+                catch { }
+                try
+                {
+
+                    newMessage.Save(i);
+
+
+                }
+                catch (Exception ex)
+                {
+                }
+
+            }
+            catch (Exception ex)
+            {
+
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void nJV31yiIL(FolderId i, MapiMessage o)
+        {
+            try
+            {
+                Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(peicxYijJC);
+
+                Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
+                mapiTask = (MapiTask)o.ToMapiMessageItem();
+                try
+                {
+                    newTask.Body = mapiTask.Body;
+
+                    if (mapiTask.Attachments.Count > 0)
+                    {
+                        foreach (Aspose.Email.Mapi.MapiAttachment attachment in mapiTask.Attachments)
+                        {
+                            try
+                            {
+                                newTask.Attachments.AddFileAttachment(attachment.FileName, attachment.BinaryData);
+                            }
+                            catch { }
+                        }
+                    }
+
+                    newTask.StartDate = mapiTask.StartDate;
+                    newTask.Subject = mapiTask.Subject;
+                    newTask.DueDate = mapiTask.DueDate;
+                }
+                catch { }
+                try
+                {
+
+                    newTask.Save(i);
+
+
+                }
+                catch (Exception ex)
+                {
+                }
+
+            }
+            catch (Exception ex)
+            {
+
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TeyO1mkpA(FolderId i, MapiMessage o)
+        {
+            try
+            {
+                Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(peicxYijJC);
+
+                Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
+                mapiTask = (MapiTask)o.ToMapiMessageItem();
+                try
+                {
+                    newTask.Body = mapiTask.Body;
+
+                    if (mapiTask.Attachments.Count > 0)
+                    {
+                        foreach (Aspose.Email.Mapi.MapiAttachment attachment in mapiTask.Attachments)
+                        {
+                            try
+                            {
+                                newTask.Attachments.AddFileAttachment(attachment.FileName, attachment.BinaryData);
+                            }
+                            catch { }
+                        }
+                    }
+
+                    newTask.StartDate = mapiTask.StartDate;
+                    newTask.Subject = mapiTask.Subject;
+                    newTask.DueDate = mapiTask.DueDate;
+                }
+                catch { }
+                try
+                {
+
+                    newTask.Save(i);
+
+
+                }
+                catch (Exception ex)
+                {
+                }
+
+            }
+            catch (Exception ex)
+            {
+
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ABPwcNtgT8()
+        {
+            if (!software_activation())
+            {
+                yFDc6BNgcx = "evaluvation";
+                Text = En2ciM83iC.pd_title + " (Trail Version)";
+                DkUw1LrEL3.Visible = true;
+                FdqwKDK9T2.Visible = true;
+                mZCwjoM5GZ.Visible = true;
+                O7ewTakImm.Visible = true;
+            }
+            else
+            {
+                yFDc6BNgcx = "full";
+                Text = En2ciM83iC.pd_title + " (Registered Version)";
+                DkUw1LrEL3.Visible = false;
+                FdqwKDK9T2.Visible = false;
+                mZCwjoM5GZ.Visible = false;
+                O7ewTakImm.Visible = false;
+            }
+        }
+        
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void fZjwJ0XktF()
+        {
+            if (yFDc6BNgcx == "evaluvation")
+                H8pc9QbL4b.trailMessage1 = "It is a trail version and it converts only 15 percentage only";
+            else
+                H8pc9QbL4b.trailMessage1 = "";
+
+            jLjwCh7Mro.Enabled = false;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void gRuwv7wLao(object i, FormClosedEventArgs o)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void FTEwSAphXq(object i, FormClosedEventArgs o)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void sMqw2AiTt1()
+        {
+            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void lWNwrmN9Kw()
+        {
+            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void tJVz8PdTq()
+        {
+            this.Cursor = Cursors.WaitCursor;
+            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+       
+            jLjwCh7Mro.Enabled = false;
+            
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void uciwtwuOCS()
+        {
+            jLjwCh7Mro.Enabled = true; 
+            this.Cursor = Cursors.Default;
+            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void NJ0moqiJ5()
+        {
+            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void yE3wwwH2Wt()
+        {
+            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+        }
+    }
+}

@@ -1,0 +1,345 @@
+namespace BradeFen
+{
+    using Aspose.Email.Mapi;
+    using Aspose.Email.Storage.Pst;
+    using System;
+    using System.ComponentModel;
+    using System.IO;
+    using System.Management;
+    using System.Runtime.InteropServices;
+    using System.Windows.Forms;
+    using System.Runtime.CompilerServices;
+
+    public partial class Form1 : Form
+    {
+        private sealed class FolderNodeScope
+        {
+            public Form1.d folderScope;
+            public Form1.c imageScope;
+            public Form1.b nodeScope;
+            public TreeNode tempNode;
+            public int countmessage;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void AddFolderNode()
+            {
+                this.imageScope.imageIndex = this.nodeScope.at.gJb7rrRj1(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.ContainerClass);
+                this.tempNode = this.nodeScope.Node.Nodes.Add(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.DisplayName, this.imageScope.imageIndex, this.imageScope.imageIndex);
+                this.tempNode.Checked = true;
+                if (this.countmessage != 0)
+                {
+                    this.tempNode.Text = this.tempNode.Text + @" (" + this.countmessage.ToString() + @")";
+                }
+            }
+        }
+
+        private sealed class FileNodeScope
+        {
+            public TreeNode Node;
+            public Form1 owner;
+            public string filename;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ExpandAndSelect()
+            {
+                this.owner.jLjwCh7Mro.ExpandAll();
+                this.owner.yY9wEnPjgH.Text = "";
+                this.owner.jLjwCh7Mro.SelectedNode = this.Node;
+            }
+        }
+
+        private sealed class FileImageScope
+        {
+            public Form1.FileNodeScope fileScope;
+            public int imageIndex;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void AddFileNode()
+            {
+                this.fileScope.Node = this.fileScope.owner.jLjwCh7Mro.Nodes.Add(this.fileScope.filename, this.fileScope.filename, this.imageIndex, this.imageIndex);
+            }
+        }
+
+        private sealed class SubFolderScope
+        {
+            public FolderInfo folderInfo;
+        }
+
+        private sealed class SubFolderNodeScope
+        {
+            public Form1.SubFolderScope folderScope;
+            public Form1.FileImageScope imageScope;
+            public Form1.FileNodeScope fileScope;
+            public TreeNode tempNode;
+            public int countmessage;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void AddSubFolderNode()
+            {
+                this.imageScope.imageIndex = this.fileScope.owner.gJb7rrRj1(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.ContainerClass);
+                this.tempNode = this.fileScope.Node.Nodes.Add(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.DisplayName, this.imageScope.imageIndex, this.imageScope.imageIndex);
+                this.tempNode.Checked = true;
+                if (this.countmessage != 0)
+                {
+                    this.tempNode.Text = this.tempNode.Text + @" (" + this.countmessage.ToString() + @")";
+                }
+            }
+        }
+
+        private sealed class ExportFolderScope
+        {
+            public FolderInfo folderInfo;
+        }
+
+        private sealed class ExportMessagesScope
+        {
+            public Form1.ExportFolderScope folderScope;
+            public MessageInfoCollection messageInfoCollection;
+            public Form1 owner;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void PrepareProgress()
+            {
+                this.owner.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                this.owner.H8pc9QbL4b.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
+                this.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+            }
+        }
+
+        private sealed class ExportCounterScope
+        {
+            public int i;
+            public int counter;
+        }
+
+        private sealed class ExportMessageScope
+        {
+            public Form1.ExportCounterScope counterScope;
+            public Form1.ExportMessagesScope messagesScope;
+            public Form1.ExportFolderScope folderScope;
+            public MapiMessage message;
+            public ExMailHeaderClass tempheader;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void AddHeader()
+            {
+                this.messagesScope.owner.EpIwbmb9eV.AddObject(this.tempheader);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ReportProgress()
+            {
+                if (this.message.Subject != null)
+                {
+                    this.messagesScope.owner.H8pc9QbL4b.ProgressValue = this.counterScope.i;
+                    this.messagesScope.owner.H8pc9QbL4b.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                }
+            }
+        }
+
+        private sealed class ActivationScope
+        {
+            public ActivationForm actFrm;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void OnActivationClosed(object i, FormClosedEventArgs arg)
+            {
+                this.actFrm = null;
+            }
+        }
+
+        private sealed class RtfConversionScope
+        {
+            public string output;
+            public string rtfString;
+        }
+
+        private sealed class RtfConverterScope
+        {
+            public Form1.RtfConversionScope conversionScope;
+            public MarkupConverter.MarkupConverter1 markupConverter;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ConvertRtf()
+            {
+                this.conversionScope.output = this.markupConverter.ConvertRtfToHtml(this.conversionScope.rtfString);
+            }
+        }
+
+        private sealed class PreviewScope
+        {
+            public string tempbodysavepath;
+            public Form1 owner;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ShowPreview()
+            {
+                if ((this.tempbodysavepath != "") && File.Exists(this.tempbodysavepath))
+                {
+                    this.owner.EPswn4OyLj.Url = new Uri(this.tempbodysavepath);
+                }
+                this.owner.jLjwCh7Mro.Enabled = true;
+            }
+        }
+
+        private sealed class PreviewFolderScope
+        {
+            public Form1.PreviewScope previewScope;
+            public FolderInfo folderInfo;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ShowPreparing()
+            {
+                this.previewScope.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+            }
+        }
+
+        private sealed class PreviewMessagesScope
+        {
+            public Form1.PreviewFolderScope folderScope;
+            public Form1.PreviewScope previewScope;
+            public MessageInfoCollection messageInfoCollection;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void PrepareProgress()
+            {
+                this.previewScope.owner.H8pc9QbL4b.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
+                this.previewScope.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+            }
+        }
+
+        private sealed class PreviewCounterScope
+        {
+            public int i;
+            public int counter;
+        }
+
+        private sealed class PreviewMessageScope
+        {
+            public Form1.PreviewCounterScope counterScope;
+            public Form1.PreviewMessagesScope messagesScope;
+            public Form1.PreviewFolderScope folderScope;
+            public Form1.PreviewScope previewScope;
+            public MapiMessage message;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ReportProgress()
+            {
+                this.previewScope.owner.H8pc9QbL4b.ProgressValue = this.counterScope.i;
+                if (this.message.Subject != null)
+                {
+                    this.previewScope.owner.H8pc9QbL4b.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                }
+            }
+        }
+
+        private sealed class ExportOptionScope
+        {
+            public ExportOption frm;
+            public Form1 owner;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void OnExportOptionClosed(object i, FormClosedEventArgs arg)
+            {
+                if ((this.frm != null) && !this.frm.CancelProcess)
+                {
+                    try
+                    {
+                        this.owner.h0BwzLYjC9 = this.frm.export_mode;
+                        this.owner.EeocrN3Hom = this.frm.mergeallitem;
+                        this.owner.h9xctT1uyW = this.frm.destinationPath;
+                        this.owner.gMOcR0oV7v = new BackgroundWorker
+                        {
+                            WorkerReportsProgress = true,
+                            WorkerSupportsCancellation = true
+                        };
+                        this.owner.gMOcR0oV7v.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.owner.zrUrvIUyP);
+                        this.owner.gMOcR0oV7v.ProgressChanged += new ProgressChangedEventHandler(this.owner.cmTSnbhb0);
+                        this.owner.gMOcR0oV7v.DoWork += new DoWorkEventHandler(this.owner.GY94ZKykf);
+                        if (!this.owner.gMOcR0oV7v.IsBusy)
+                        {
+                            this.owner.H8pc9QbL4b = new AlertForm
+                            {
+                                StartPosition = FormStartPosition.CenterScreen
+                            };
+                            this.owner.H8pc9QbL4b.Canceled += new EventHandler<EventArgs>(this.owner.Kwx6EH9Ln);
+                            this.owner.H8pc9QbL4b.Show();
+                            this.owner.gMOcR0oV7v.RunWorkerAsync();
+                        }
+                    }
+                    catch
+                    {
+                    }
+                    this.frm = null;
+                }
+            }
+        }
+
+        private sealed class ExportPreviewScope
+        {
+            public string tempbodysavepath;
+            public Form1 owner;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ShowPreview()
+            {
+                if ((this.tempbodysavepath != "") && File.Exists(this.tempbodysavepath))
+                {
+                    this.owner.EPswn4OyLj.Url = new Uri(this.tempbodysavepath);
+                }
+                this.owner.jLjwCh7Mro.Enabled = true;
+            }
+        }
+
+        private sealed class ExportPreviewFolderScope
+        {
+            public Form1.ExportPreviewScope previewScope;
+            public FolderInfo folderInfo;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ShowPreparing()
+            {
+                this.previewScope.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+            }
+        }
+
+        private sealed class ExportPreviewMessagesScope
+        {
+            public Form1.ExportPreviewFolderScope folderScope;
+            public Form1.ExportPreviewScope previewScope;
+            public MessageInfoCollection messageInfoCollection;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void PrepareProgress()
+            {
+                this.previewScope.owner.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                this.previewScope.owner.H8pc9QbL4b.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
+            }
+        }
+
+        private sealed class ExportPreviewCounterScope
+        {
+            public int i;
+            public int counter;
+        }
+
+        private sealed class ExportPreviewMessageScope
+        {
+            public Form1.ExportPreviewCounterScope counterScope;
+            public Form1.ExportPreviewMessagesScope messagesScope;
+            public Form1.ExportPreviewFolderScope folderScope;
+            public Form1.ExportPreviewScope previewScope;
+            public MapiMessage message;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void ReportProgress()
+            {
+                this.previewScope.owner.H8pc9QbL4b.ProgressValue = this.counterScope.i;
+                if (this.message.Subject != null)
+                {
+                    this.previewScope.owner.H8pc9QbL4b.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                }
+            }
+        }
+    }
+}
