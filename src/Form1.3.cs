@@ -57,7 +57,7 @@ namespace BradeFen
 		                            string attachmentPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(tempFolder, System.IO.Path.GetFileName(attachment.FileName)));
 		                            if (attachmentPath.Length <= tempFolder.Length || !attachmentPath.StartsWith(tempFolder, System.StringComparison.OrdinalIgnoreCase))
 		                                continue;
-		                            ivbCrFAcY(attachmentPath, attachment.BinaryData);
+		                            WriteMessageFile(attachmentPath, attachment.BinaryData);
 									Mg6w0lDMrF.Items.Add(attachment.FileName, VdxcBZ6PTa.AddFileIcon(attachmentPath));
 		                        }
 		                        catch
@@ -79,7 +79,7 @@ namespace BradeFen
 		                else
 		                {
 		                    bodyPath += XTpr2qXqDALAeIFfWL.JJFr62BHTv(11502);
-		                    System.IO.File.WriteAllText(bodyPath, iQWHKVMSi(message.BodyRtf));
+		                    System.IO.File.WriteAllText(bodyPath, ConvertRtfToHtml(message.BodyRtf));
 		                }
 
 		                if (message.MessageClass.ToLower().Contains(XTpr2qXqDALAeIFfWL.JJFr62BHTv(11544)))

@@ -387,7 +387,7 @@ namespace BradeFen
             frm.StartPosition = FormStartPosition.CenterParent;
             IULwmMhSiF = Path.GetFileNameWithoutExtension(BAfwsVTPyP);
             frm.pd = En2ciM83iC;
-            frm.FormClosed += delegate { ExecuteProcessPST(); };
+            frm.FormClosed += new ExportOptionScope { frm = frm, owner = this }.OnExportOptionClosed;
             frm.ShowDialog();
         }
 

@@ -53,7 +53,7 @@ namespace BradeFen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void eHOYYn5gP(FolderId i, MapiMessage o)
+        private void SetContactMBX(FolderId i, MapiMessage o)
         {
             try
             {
@@ -435,7 +435,7 @@ namespace BradeFen
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void DeoljmRU6(FolderId i, MapiMessage o)
+        private void SetAppointmentMBX(FolderId i, MapiMessage o)
         {
             try
             {
@@ -486,7 +486,7 @@ namespace BradeFen
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void bs9IAKoRR(FolderId i, MapiMessage o)
+        private void setNotes(FolderId i, MapiMessage o)
         {
             try
             {
@@ -523,7 +523,7 @@ namespace BradeFen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void nJV31yiIL(FolderId i, MapiMessage o)
+        private void SetTaskMBX(FolderId i, MapiMessage o)
         {
             try
             {

@@ -14,16 +14,16 @@ namespace BradeFen
     {
         private sealed class FolderNodeScope
         {
-            public Form1.d folderScope;
-            public Form1.c imageScope;
-            public Form1.b nodeScope;
+            public Form1.SubFolderScope folderScope;
+            public Form1.FileImageScope imageScope;
+            public Form1.FileNodeScope nodeScope;
             public TreeNode tempNode;
             public int countmessage;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void AddFolderNode()
             {
-                this.imageScope.imageIndex = this.nodeScope.at.gJb7rrRj1(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.ContainerClass);
+                this.imageScope.imageIndex = this.nodeScope.owner.GetFolderImageIndex(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.ContainerClass);
                 this.tempNode = this.nodeScope.Node.Nodes.Add(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.DisplayName, this.imageScope.imageIndex, this.imageScope.imageIndex);
                 this.tempNode.Checked = true;
                 if (this.countmessage != 0)
@@ -76,7 +76,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void AddSubFolderNode()
             {
-                this.imageScope.imageIndex = this.fileScope.owner.gJb7rrRj1(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.ContainerClass);
+                this.imageScope.imageIndex = this.fileScope.owner.GetFolderImageIndex(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.ContainerClass);
                 this.tempNode = this.fileScope.Node.Nodes.Add(this.folderScope.folderInfo.DisplayName, this.folderScope.folderInfo.DisplayName, this.imageScope.imageIndex, this.imageScope.imageIndex);
                 this.tempNode.Checked = true;
                 if (this.countmessage != 0)
@@ -248,21 +248,23 @@ namespace BradeFen
                         this.owner.h0BwzLYjC9 = this.frm.export_mode;
                         this.owner.EeocrN3Hom = this.frm.mergeallitem;
                         this.owner.h9xctT1uyW = this.frm.destinationPath;
+                        if (this.frm.export_mode == "exchange")
+                            this.owner.peicxYijJC = new Microsoft.Exchange.WebServices.Data.ExchangeService { Credentials = new Microsoft.Exchange.WebServices.Data.WebCredentials(this.frm.userName, this.frm.password), Url = new Uri(this.frm.serverUrl) };
                         this.owner.gMOcR0oV7v = new BackgroundWorker
                         {
                             WorkerReportsProgress = true,
                             WorkerSupportsCancellation = true
                         };
-                        this.owner.gMOcR0oV7v.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.owner.zrUrvIUyP);
-                        this.owner.gMOcR0oV7v.ProgressChanged += new ProgressChangedEventHandler(this.owner.cmTSnbhb0);
-                        this.owner.gMOcR0oV7v.DoWork += new DoWorkEventHandler(this.owner.GY94ZKykf);
+                        this.owner.gMOcR0oV7v.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.owner.OnExportCompleted);
+                        this.owner.gMOcR0oV7v.ProgressChanged += new ProgressChangedEventHandler(this.owner.OnWorkerProgressChanged);
+                        this.owner.gMOcR0oV7v.DoWork += new DoWorkEventHandler(this.owner.ExecuteProcessPST);
                         if (!this.owner.gMOcR0oV7v.IsBusy)
                         {
                             this.owner.H8pc9QbL4b = new AlertForm
                             {
                                 StartPosition = FormStartPosition.CenterScreen
                             };
-                            this.owner.H8pc9QbL4b.Canceled += new EventHandler<EventArgs>(this.owner.Kwx6EH9Ln);
+                            this.owner.H8pc9QbL4b.Canceled += new EventHandler<EventArgs>(this.owner.OnAlertCancel);
                             this.owner.H8pc9QbL4b.Show();
                             this.owner.gMOcR0oV7v.RunWorkerAsync();
                         }

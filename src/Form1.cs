@@ -10,6 +10,7 @@ using Aspose.Email.Storage.Pst;
 using MarkupConverter;
 
 using Paravit;
+using BrightIdeasSoftware;
 
 using System.Management;
 

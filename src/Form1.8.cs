@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using Microsoft.Exchange.WebServices.Data;
+using Paravit;
+
+namespace BradeFen
+{
+    public partial class Form1 : Form
+    {
+        private string IULwmMhSiF, h0BwzLYjC9, h9xctT1uyW, U54cwXT4gS, TMXccsQ6TU, dJ5cJFZbh9, xhMcZiBOdO, S7YcH5Rxqh;
+        private bool EeocrN3Hom, JnEcET0S2l, KEpcToKyw2;
+        private string yFDc6BNgcx, sLicense = "evaluvation";
+        private Lisense fGHc7hjtCr;
+        private Product En2ciM83iC;
+        private List<clsFolderList> sKBcKISjbu;
+        private List<MapiMessage> o8aceqESKW;
+        private List<ExMailHeaderClass> vSbcym46Ev;
+        private ImageList oJKcGAdEXp, p0wcowTd1I;
+        private AlertForm H8pc9QbL4b;
+        private BackgroundWorker EMrcPRNhuf, gMOcR0oV7v, jyqcq4OO6A;
+        private string BAfwsVTPyP, lbmwhryNYu;
+        private PersonalStorage rcdcacodN7, MlxcXKDFYx, MXPc8xv8OH;
+        private FolderInfo iJfcD3nDqP;
+        private clsFolderList xjXc51K5he;
+        private FileIconList VdxcBZ6PTa;
+        private ExchangeService peicxYijJC;
+        private Folder RXfcv5SSUr;
+
+        private void OnFormLoad(object sender, EventArgs e)
+        {
+            ABPwcNtgT8();
+            AddImages();
+            lbmwhryNYu = Path.Combine(Path.GetTempPath(), "BradeFen");
+            Directory.CreateDirectory(lbmwhryNYu);
+        }
+
+        private bool software_activation()
+        {
+            return fGHc7hjtCr.IsActivated(En2ciM83iC);
+        }
+
+        private void w9kElLIiL()
+        {
+            ActivationScope scope = new ActivationScope { actFrm = new ActivationForm() };
+            scope.actFrm.pd = En2ciM83iC;
+            scope.actFrm.StartPosition = FormStartPosition.CenterScreen;
+            scope.actFrm.FormClosed += scope.OnActivationClosed;
+            scope.actFrm.ShowDialog();
+        }
+
+        /// <summary>
+        /// PST 파일 열기
+        /// </summary>
+        private void t6fZRXYKs(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog { Filter = "Outlook Data File (*.pst)|*.pst" };
+            if (dialog.ShowDialog() != DialogResult.OK)
+                return;
+            BAfwsVTPyP = dialog.FileName;
+            jLjwCh7Mro.Nodes.Clear();
+            sKBcKISjbu.Clear();
+            Cursor = Cursors.WaitCursor;
+            jLjwCh7Mro.Enabled = false;
+            StartWorker(OnLoadPstDoWork, OnTreeLoadCompleted);
+        }
+
+        private void OnFolderSelected(object sender, TreeViewEventArgs e)
+        {
+            xjXc51K5he = sKBcKISjbu.Find(folder => folder.TreeNode == e.Node);
+            if (xjXc51K5he != null && (EMrcPRNhuf == null || !EMrcPRNhuf.IsBusy))
+                StartWorker(OnExportDoWork, OnExportCompleted);
+        }
+
+        private void OnItemSelected(object sender, EventArgs e)
+        {
+            ShowMessagePreview(EpIwbmb9eV.SelectedObject as ExMailHeaderClass);
+        }
+
+        private void StartWorker(DoWorkEventHandler work, RunWorkerCompletedEventHandler completed)
+        {
+            EMrcPRNhuf = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+            EMrcPRNhuf.DoWork += work;
+            EMrcPRNhuf.ProgressChanged += OnWorkerProgressChanged;
+            EMrcPRNhuf.RunWorkerCompleted += completed;
+            H8pc9QbL4b = new AlertForm { StartPosition = FormStartPosition.CenterScreen };
+            H8pc9QbL4b.Canceled += OnAlertCancel;
+            H8pc9QbL4b.Show();
+            EMrcPRNhuf.RunWorkerAsync();
+        }
+
+        private void OnUi(MethodInvoker action)
+        {
+            if (jLjwCh7Mro.InvokeRequired)
+                jLjwCh7Mro.Invoke(action);
+            else
+                action();
+        }
+
+        /// <summary>
+        /// 선택한 폴더의 항목을 리스트 뷰에 표시
+        /// </summary>
+        private void VtyK5UIvU(clsFolderList folderList)
+        {
+            OnUi(EpIwbmb9eV.ClearObjects);
+            vSbcym46Ev.Clear();
+            folderList.MessageList = new List<MapiMessage>();
+            using (PersonalStorage personalStore = PersonalStorage.FromFile(BAfwsVTPyP))
+            {
+                ExportMessagesScope messagesScope = new ExportMessagesScope { owner = this, folderScope = new ExportFolderScope() };
+                messagesScope.folderScope.folderInfo = personalStore.GetFolderById(folderList.folderInfo.EntryId);
+                messagesScope.messageInfoCollection = messagesScope.folderScope.folderInfo.GetContents();
+                OnUi(messagesScope.PrepareProgress);
+                ExportCounterScope counterScope = new ExportCounterScope { counter = messagesScope.messageInfoCollection.Count };
+                foreach (MessageInfo info in messagesScope.messageInfoCollection)
+                {
+                    if (jyqcq4OO6A.CancellationPending)
+                        break;
+                    MapiMessage message = personalStore.ExtractMessage(info);
+                    string messageClass = message.MessageClass;
+                    ExMailHeaderClass header = new ExMailHeaderClass
+                    {
+                        szNo = folderList.MessageList.Count.ToString(),
+                        szFrom = message.SenderName,
+                        szSubject = message.Subject,
+                        szDate = message.DeliveryTime.ToString(),
+                        szATTSTAT = message.Attachments.Count > 0 ? "YES" : "NO",
+                        szTYPE = messageClass.Contains("StickyNote") ? "Note" : messageClass.Contains("Appointment") ? "Appointment"
+                            : messageClass.Contains("Contact") ? "Contact" : messageClass.Contains("Task") ? "IPM_TASK" : "Mail"
+                    };
+                    folderList.MessageList.Add(message);
+                    vSbcym46Ev.Add(header);
+                    counterScope.i++;
+                    ExportMessageScope messageScope = new ExportMessageScope { counterScope = counterScope, messagesScope = messagesScope, folderScope = messagesScope.folderScope, message = message, tempheader = header };
+                    OnUi(messageScope.AddHeader);
+                    OnUi(messageScope.ReportProgress);
+                    jyqcq4OO6A.ReportProgress(counterScope.i * 100 / counterScope.counter);
+                }
+            }
+        }
+
+        /// <summary>
+        /// PST 안의 폴더 경로 → 저장 폴더 아래의 상대 경로
+        /// </summary>
+        private string jkCqV1ln2(string folderPath)
+        {
+            return folderPath.Replace("ROOT_FOLDER" + Path.DirectorySeparatorChar, "");
+        }
+
+        /// <summary>
+        /// 선택한 내보내기 실행: MBOX, PST, Exchange / Office 365
+        /// </summary>
+        private void ExecuteProcessPST(object sender, DoWorkEventArgs e)
+        {
+            if (h0BwzLYjC9 == "export")
+                DoBackup123(sender, e);
+            else if (h0BwzLYjC9 == "pst")
+                ExportToNewPst(sender, e);
+            else
+                loadPst(sender, e);
+        }
+
+        /// <summary>
+        /// 선택한 폴더를 새 PST 로 내보내기
+        /// </summary>
+        private void ExportToNewPst(object sender, DoWorkEventArgs e)
+        {
+            jyqcq4OO6A = sender as BackgroundWorker;
+            OnUi(fZjwJ0XktF);
+            ExportPreviewScope previewScope = new ExportPreviewScope { owner = this, tempbodysavepath = "" };
+            try
+            {
+                CreatePSTFile(getPSTPath(""), IULwmMhSiF);
+                using (rcdcacodN7 = PersonalStorage.FromFile(BAfwsVTPyP))
+                {
+                    foreach (clsFolderList folder in sKBcKISjbu)
+                    {
+                        if (!folder.TreeNode.Checked)
+                            continue;
+                        ExportPreviewFolderScope folderScope = new ExportPreviewFolderScope { previewScope = previewScope, folderInfo = rcdcacodN7.GetFolderById(folder.folderInfo.EntryId) };
+                        string folderPath = jkCqV1ln2(folderScope.folderInfo.RetrieveFullPath());
+                        CreateChildFolder(folderPath, folderScope.folderInfo.ContainerClass);
+                        CreateChildFolder1(folderPath);
+                        OnUi(folderScope.ShowPreparing);
+                        ExportPreviewMessagesScope messagesScope = new ExportPreviewMessagesScope { folderScope = folderScope, previewScope = previewScope, messageInfoCollection = folderScope.folderInfo.GetContents() };
+                        OnUi(messagesScope.PrepareProgress);
+                        ExportPreviewCounterScope counterScope = new ExportPreviewCounterScope { counter = messagesScope.messageInfoCollection.Count };
+                        foreach (MessageInfo info in messagesScope.messageInfoCollection)
+                        {
+                            if (KEpcToKyw2)
+                                break;
+                            counterScope.i++;
+                            if (yFDc6BNgcx == sLicense && counterScope.i > 30)
+                                break;
+                            ExportPreviewMessageScope messageScope = new ExportPreviewMessageScope { counterScope = counterScope, messagesScope = messagesScope, folderScope = folderScope, previewScope = previewScope, message = rcdcacodN7.ExtractMessage(info) };
+                            iJfcD3nDqP.AddMessage(messageScope.message);
+                            OnUi(messageScope.ReportProgress);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+            DisposePST();
+            OnUi(previewScope.ShowPreview);
+        }
+    }
+}
