@@ -58,7 +58,7 @@ namespace BradeFen
             this.EpIwbmb9eV.Columns.AddRange(new ColumnHeader[] { this.s9hwUx2COx, this.hHjwLGBxvo, this.W6fwFeDrZu, this.fromColumn, this.subjectColumn, this.dateColumn });
             this.EpIwbmb9eV.SelectedIndexChanged += this.OnItemSelected;
 
-            this.headerPanel = new Panel { Dock = DockStyle.Top, Height = 128 };
+            this.headerPanel = new Panel { Size = new Size(680, 128), Dock = DockStyle.Top };
             this.headerPanel.Paint += this.bs3s7Xa8Q;
             this.qCewALAfOG = AddHeaderField("From", 0);
             this.R5wwp8qx0R = AddHeaderField("Subject", 1);

@@ -156,7 +156,6 @@ namespace Aspose.Email.Mapi
             }
             mime.Subject = Subject ?? "";
             mime.Date = DeliveryTime;
-            mime.Headers.Add("X-Message-Class", MessageClass);
             var builder = new BodyBuilder { TextBody = Body };
             builder.HtmlBody = BodyType == BodyContentType.Html ? BodyHtml : BodyType == BodyContentType.Rtf ? RtfPipe.Rtf.ToHtml(BodyRtf) : null;
             foreach (MapiAttachment a in Attachments)
