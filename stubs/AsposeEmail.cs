@@ -191,7 +191,6 @@ namespace Aspose.Email.Storage.Pst
 
     public class MessageInfo
     {
-        public string Subject;
         internal MapiMessage Message;
     }
 
@@ -235,7 +234,7 @@ namespace Aspose.Email.Storage.Pst
 
         public MessageInfoCollection GetContents()
         {
-            return new MessageInfoCollection(Messages.Select(m => new MessageInfo { Subject = m.Subject, Message = m }).ToList());
+            return new MessageInfoCollection(Messages.Select(m => new MessageInfo { Message = m }).ToList());
         }
 
         public void AddMessage(MapiMessage message)
