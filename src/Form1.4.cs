@@ -246,7 +246,7 @@ namespace BradeFen
                                     string folderName;
                                     EnumFolder = personalStore.GetFolderById(subFolderPath.folderInfo.EntryId);
                                     tempfoldertosave = h9xctT1uyW + "\\" + jkCqV1ln2((EnumFolder.RetrieveFullPath()).ToString());
-                                    tempfoldertosave = (tempfoldertosave.Replace(".", "_"));
+                                    tempfoldertosave = h9xctT1uyW + tempfoldertosave.Substring(h9xctT1uyW.Length).Replace(".", "_");
                                     if (EeocrN3Hom == false)
                                         Directory.CreateDirectory(tempfoldertosave);
 

@@ -116,10 +116,10 @@ namespace BradeFen.Tests
             return Get<ObjectListView>(form, "EpIwbmb9eV");
         }
 
-        void Export(string mode, bool merge = false, string server = "", bool cancel = false)
+        void Export(string mode, bool merge = false, string server = "", bool cancel = false, string outName = "out")
         {
             Set(form, "IULwmMhSiF", Path.GetFileNameWithoutExtension(Get<string>(form, "BAfwsVTPyP")));
-            var option = new ExportOption { export_mode = mode, mergeallitem = merge, destinationPath = Path.Combine(dir, "out"), CancelProcess = false, serverUrl = server };
+            var option = new ExportOption { export_mode = mode, mergeallitem = merge, destinationPath = Path.Combine(dir, outName), CancelProcess = false, serverUrl = server };
             Directory.CreateDirectory(option.destinationPath);
             var scope = Activator.CreateInstance(typeof(Form1).GetNestedType("ExportOptionScope", BindingFlags.NonPublic));
             Set(scope, "frm", option);
@@ -217,8 +217,8 @@ namespace BradeFen.Tests
         public void ExportToMboxOneFilePerFolder()
         {
             Open(MakeStore(2));
-            Export("export");
-            string outDir = Path.Combine(dir, "out");
+            Export("export", outName: "out.d");
+            string outDir = Path.Combine(dir, "out.d");
             Assert.Equal(new[] { "Report", "Rich" }, ReadMbox(Path.Combine(outDir, "Inbox", "Inbox.mbox")).Select(m => m.Subject));
             Assert.Equal(new[] { "Old 0", "Old 1" }, ReadMbox(Path.Combine(outDir, "Inbox", "Archive", "Archive.mbox")).Select(m => m.Subject));
             Assert.Equal(new[] { "Buy milk" }, ReadMbox(Path.Combine(outDir, "Notes", "Notes.mbox")).Select(m => m.Subject));
