@@ -44,7 +44,7 @@ namespace BradeFen
                 }
                 catch
                 {
-                    File.Delete(strPSTFilePath);
+                    File.Move(strPSTFilePath, strPSTFilePath + ".bak");
                     MlxcXKDFYx = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
                 }
             }
@@ -88,6 +88,7 @@ namespace BradeFen
                 strCreateDisplayName = thistime.ToString();
                 strCreateDisplayName = strCreateDisplayName.Replace(":", "");
                 strCreateDisplayName = strCreateDisplayName.Replace("\\", "");
+                strCreateDisplayName = strCreateDisplayName.Replace("/", "");
                 strCreateDisplayName = strCreateDisplayName.Replace(".", "");
                 strCreateDisplayName = strCreateDisplayName.Replace(" ", "");
                 strPSTFilePath = (h9xctT1uyW + "\\" + IULwmMhSiF + strCreateDisplayName) + ".pst";
@@ -99,15 +100,15 @@ namespace BradeFen
         {
             string[] pathParts = ParentFolder.Split(Path.DirectorySeparatorChar);
             if ((ChildFolder == "Inbox"  || ChildFolder.ToLower().Contains("inbox") || ChildFolder.ToLower().Contains("posteingang")))
-                ChildFolder = "Inbox";
+                ChildFolder = "IPF.Note";
             else if (ChildFolder == "Sent Items" || ChildFolder == "sent" || ChildFolder.ToLower().Contains("sent") || ChildFolder.ToLower().Contains("mails"))
-                ChildFolder = "Sent Items";
+                ChildFolder = "IPF.Note";
             else if (ChildFolder == "Appointment" || ChildFolder == "appointment" || ChildFolder.ToLower().Contains("appointment"))
-                ChildFolder = "Calendar";
+                ChildFolder = "IPF.Appointment";
             else if (ChildFolder == "Contact" || ChildFolder == "Contacts" || ChildFolder.ToLower().Contains("contact"))
-                ChildFolder = "Contacts";
+                ChildFolder = "IPF.Contact";
             else if (ChildFolder == "Task" || ChildFolder == "task" || ChildFolder.ToLower().Contains("task"))
-                ChildFolder = "Tasks";
+                ChildFolder = "IPF.Task";
             FolderInfo root = MlxcXKDFYx.RootFolder;
 
             foreach (string singlepath in pathParts)
@@ -130,24 +131,24 @@ namespace BradeFen
                         {
                             if (singlepath == "Sent Items")
                             {
-                                ChildFolder = "Inbox";
+                                ChildFolder = "IPF.Note";
                             }
                             else if (ChildFolder == "")
                             {
                                 if (singlepath == "Deleted Items")
-                                    ChildFolder = "Inbox";
+                                    ChildFolder = "IPF.Note";
                                 else if (singlepath == "My Calendar")
-                                    ChildFolder = "Tasks";
+                                    ChildFolder = "IPF.Appointment";
                                 else if (singlepath == "My Contacts")
-                                    ChildFolder = "Inbox";
+                                    ChildFolder = "IPF.Contact";
                                 else if (singlepath == "My Tasks")
-                                    ChildFolder = "Sent Items";
+                                    ChildFolder = "IPF.Task";
                                 else if (singlepath == "Contact")
-                                    ChildFolder = "Contacts";
+                                    ChildFolder = "IPF.Contact";
                                 else if (singlepath == "Drafts")
-                                    ChildFolder = "Calendar";
+                                    ChildFolder = "IPF.Note";
                                 else
-                                    ChildFolder = "Inbox";
+                                    ChildFolder = "IPF.Note";
                             }
                             root = root.AddSubFolder(singlepath, ChildFolder);
                         }
@@ -157,7 +158,7 @@ namespace BradeFen
                     }
                 }
             }
-            return MlxcXKDFYx.RootFolder.RetrieveFullPath();
+            return root.RetrieveFullPath();
         }
 
         private string CreateChildFolder1(string ParentFolder)
@@ -310,8 +311,9 @@ namespace BradeFen
                                                                 H8pc9QbL4b.prStatus = "Backup " + i + "." + counter + ". Email Subject: " + (msg.Subject).ToString() + "' folder. ";
                                                         }
                                                     }
-                                                    catch
+                                                    catch (System.Exception ex)
                                                     {
+                                                        MessageBox.Show(ex.Message);
                                                     }
                                                 }
                                             }
@@ -336,6 +338,8 @@ namespace BradeFen
             }
             catch (System.Exception ex)
             {
+                if (EeocrN3Hom && MboxWriter != null)
+                    MboxWriter.Dispose();
                 MessageBox.Show(ex.Message);
             }
             string tempdestinationfile = lbmwhryNYu + "/empty.html";

@@ -251,7 +251,10 @@ namespace BradeFen.Tests
         [Fact]
         public void ExportToNewPstKeepsFoldersAndMessages()
         {
-            Open(MakeStore(2));
+            string path = MakeStore(2);
+            using (var store = PersonalStorage.FromFile(path, true))
+                store.RootFolder.GetSubFolders()[0].AddSubFolder("My Calendar", "").AddMapiMessageItem(new MapiCalendar { Subject = "Trip" });
+            Open(path);
             Export("pst");
             using (var pst = PersonalStorage.FromFile(Path.Combine(dir, "out", "sample.pst")))
             {
@@ -261,7 +264,16 @@ namespace BradeFen.Tests
                 Assert.Equal(2, inbox.GetSubFolders().Single(f => f.DisplayName == "Archive").ContentCount);
                 var contacts = pst.RootFolder.GetSubFolders().Single(f => f.DisplayName == "Contacts");
                 Assert.Equal("Frank Miller", ((MapiContact)pst.ExtractMessage(contacts.GetContents()[0]).ToMapiMessageItem()).NameInfo.DisplayName);
+                Assert.Equal("IPF.Contact", contacts.ContainerClass);
+                Assert.Equal("IPF.Appointment", inbox.GetSubFolders().Single(f => f.DisplayName == "My Calendar").ContainerClass);
             }
+            Export("pst");
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(dir, "out"), "sample*.pst").Length);
+
+            string unreadable = Path.Combine(dir, "unreadable.pst");
+            File.WriteAllText(unreadable, "kept");
+            Call(form, "CreatePSTFile", unreadable, "");
+            Assert.Equal("kept", File.ReadAllText(unreadable + ".bak"));
         }
 
         [Fact]
