@@ -25,17 +25,17 @@ namespace BradeFen
                 string[] folderNames = folderPath.Split(new char[] { Path.DirectorySeparatorChar });
 
                 if (folderClass == "IPF.Appointment" || folderClass == "IPF.Appointment.Birthday")
-                    folderClass = "IPM.Appointment";
+                    folderClass = "IPF.Appointment";
                 else if (folderClass == "IPF.Journal" || folderClass == "IPF.Activity")
-                    folderClass = "IPM.Activity";
+                    folderClass = "IPF.Journal";
                 else if (folderClass == "IPF.Task" || folderClass == "IPF.Task.Assignment")
-                    folderClass = "IPM.Task";
+                    folderClass = "IPF.Task";
                 else if (folderClass == "Notes" || folderClass == "IPF.StickyNote")
-                    folderClass = "IPM.StickyNote";
+                    folderClass = "IPF.StickyNote";
                 else if (folderClass == "IPF.Contact" || folderClass == "IPF.Contact.MOC.QuickContacts")
-                    folderClass = "IPM.Contact";
+                    folderClass = "IPF.Contact";
                 else
-                    folderClass = "IPM.Note";
+                    folderClass = "IPF.Note";
 
                 Folder parentFolder = Folder.Bind(peicxYijJC, WellKnownFolderName.MsgFolderRoot);
 
@@ -61,19 +61,19 @@ namespace BradeFen
                                 if (folderClass == "")
                                 {
                                     if (folderName == "Inbox")
-                                        folderClass = "IPM.Note";
+                                        folderClass = "IPF.Note";
                                     else if (folderName == "Contacts")
-                                        folderClass = "IPM.Contact";
+                                        folderClass = "IPF.Contact";
                                     else if (folderName == "Calendar")
-                                        folderClass = "IPM.Appointment";
+                                        folderClass = "IPF.Appointment";
                                     else if (folderName == "Journal")
-                                        folderClass = "IPM.Activity";
+                                        folderClass = "IPF.Journal";
                                     else if (folderName == "Notes")
-                                        folderClass = "IPM.StickyNote";
+                                        folderClass = "IPF.StickyNote";
                                     else if (folderName == "Tasks")
-                                        folderClass = "IPM.Task";
+                                        folderClass = "IPF.Task";
                                     else
-                                        folderClass = "IPM.Note";
+                                        folderClass = "IPF.Note";
                                 }
 
                                 Folder newFolder = new Folder(peicxYijJC);
@@ -227,7 +227,7 @@ namespace BradeFen
                                                         H8pc9QbL4b.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
                                                 }
                                             }
-                                            catch { }
+                                            catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                                         }
                                     }
@@ -272,9 +272,9 @@ namespace BradeFen
 
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    MessageBox.Show(ex.Message);
                 }
 
 
@@ -382,9 +382,9 @@ namespace BradeFen
                     emailMessage.Save(folderId);
                     System.IO.File.Delete(DestinationFilePathts);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    MessageBox.Show(ex.Message);
                 }
                 emailMessage = null;
             }

@@ -163,7 +163,7 @@ namespace BradeFen
                     Homepysical.CountryOrRegion = homecountry;
                 }
                 string homecountrycode = oldcontact.PhysicalAddresses.HomeAddress.CountryCode;
-                if ((!string.IsNullOrEmpty(homecountrycode)))
+                if ((!string.IsNullOrEmpty(homecountrycode)) && string.IsNullOrEmpty(homecountry))
                 {
                     Homepysical.CountryOrRegion += homecountrycode;
                 }
@@ -424,6 +424,7 @@ namespace BradeFen
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
 
             }
@@ -476,13 +477,13 @@ namespace BradeFen
                 }
                 catch (Exception ex)
                 {
-                    
+                    MessageBox.Show(ex.Message);
                 }
 
             }
             catch (Exception ex)
             {
-                
+                MessageBox.Show(ex.Message);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -513,12 +514,13 @@ namespace BradeFen
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
 
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -561,12 +563,13 @@ namespace BradeFen
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
 
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -608,12 +611,13 @@ namespace BradeFen
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
 
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -90,6 +90,8 @@ namespace BradeFen.Tests
                 contact.NameInfo.DisplayName = "Frank Miller";
                 contact.NameInfo.GivenName = "Frank";
                 contact.Telephones.MobileTelephoneNumber = "555-0100";
+                contact.PhysicalAddresses.HomeAddress.Country = "Germany";
+                contact.PhysicalAddresses.HomeAddress.CountryCode = "DE";
                 pst.RootFolder.AddSubFolder("Contacts", "IPF.Contact").AddMapiMessageItem(contact);
                 pst.RootFolder.AddSubFolder("Calendar", "IPF.Appointment").AddMapiMessageItem(new MapiCalendar { Subject = "Review", Location = "Room 1", StartDate = new DateTime(2024, 6, 1, 10, 0, 0), EndDate = new DateTime(2024, 6, 1, 11, 0, 0) });
                 pst.RootFolder.AddSubFolder("Tasks", "IPF.Task").AddMapiMessageItem(new MapiTask { Subject = "File taxes", StartDate = new DateTime(2024, 4, 1), DueDate = new DateTime(2024, 4, 15) });
@@ -294,11 +296,12 @@ namespace BradeFen.Tests
             Assert.Equal(2, files("Inbox").Count(f => f.EndsWith(".eml")));
             Assert.Contains("Subject: Report", File.ReadAllText(files("Inbox").OrderBy(File.GetCreationTimeUtc).First(f => File.ReadAllText(f).Contains("Report"))));
             Assert.Contains("Frank Miller", File.ReadAllText(files("Contacts").Single()));
+            Assert.Contains("<CountryOrRegion>Germany</CountryOrRegion>", File.ReadAllText(files("Contacts").Single()));
             Assert.Contains("Room 1", File.ReadAllText(files("Calendar").Single()));
             Assert.Contains("File taxes", File.ReadAllText(files("Tasks").Single()));
             Assert.Contains("Buy milk", File.ReadAllText(files("Notes").Single()));
-            Assert.Contains("IPM.Contact", File.ReadAllText(Path.Combine(mailbox, "Contacts", ".folderclass")));
-            Assert.Contains("IPM.Task", File.ReadAllText(Path.Combine(mailbox, "Tasks", ".folderclass")));
+            Assert.Equal("IPF.Contact", File.ReadAllText(Path.Combine(mailbox, "Contacts", ".folderclass")));
+            Assert.Equal("IPF.Task", File.ReadAllText(Path.Combine(mailbox, "Tasks", ".folderclass")));
         }
 
         [Fact]
