@@ -16,14 +16,16 @@ namespace BradeFen
         {
             try
             {
-                FileStream outfile = new FileStream(ListedRecipients, FileMode.Create, FileAccess.Write);
-                outfile.Write(messageStream, 0, messageStream.Length);
-                outfile.Close();
+                using (FileStream outfile = new FileStream(ListedRecipients, FileMode.Create, FileAccess.Write))
+                {
+                    outfile.Write(messageStream, 0, messageStream.Length);
+                    outfile.Close();
+                }
                 return true;
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error in writting msg. \n\n ", ex.ToString());
+                Console.WriteLine("Error in writting msg. \n\n {0}", ex.ToString());
             }
             return false;
         }

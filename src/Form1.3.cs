@@ -60,8 +60,9 @@ namespace BradeFen
 		                            WriteMessageFile(attachmentPath, attachment.BinaryData);
 									Mg6w0lDMrF.Items.Add(attachment.FileName, VdxcBZ6PTa.AddFileIcon(attachmentPath));
 		                        }
-		                        catch
+		                        catch (System.Exception ex)
 		                        {
+		                            System.Windows.Forms.MessageBox.Show(ex.Message);
 		                        }
 		                    }
 		                }
@@ -410,8 +411,9 @@ namespace BradeFen
 		                }
 		            }
 		        }
-		        catch
+		        catch (System.Exception ex)
 		        {
+		            System.Windows.Forms.MessageBox.Show(ex.Message);
 		        }
 		    }
 		}

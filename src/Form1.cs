@@ -523,7 +523,7 @@ namespace BradeFen
 
                         AddSubFolders(Pst, folderinfo2, tn);
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
             }
             catch { }
@@ -601,7 +601,7 @@ namespace BradeFen
 
 
                             }
-                            catch { }
+                            catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                         }
 
@@ -612,9 +612,9 @@ namespace BradeFen
                         catch { }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    MessageBox.Show(ex.Message);
                 }
             }
 

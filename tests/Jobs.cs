@@ -102,11 +102,13 @@ namespace BradeFen.Tests
         }
 
         // Opens the store as the menu's file dialog hands it on: path, then the tree worker.
-        TreeView Open(string path)
+        TreeView Open(string path, bool failing = false)
         {
             Set(form, "BAfwsVTPyP", path);
             Call(form, "StartWorker", new System.ComponentModel.DoWorkEventHandler((s, e) => Call(form, "OnLoadPstDoWork", s, e)),
                 new System.ComponentModel.RunWorkerCompletedEventHandler((s, e) => Call(form, "OnTreeLoadCompleted", s, e)));
+            if (failing)
+                CloseMessageBox();
             WaitFor(() => Get<AlertForm>(form, "H8pc9QbL4b").IsDisposed);
             return Get<TreeView>(form, "jLjwCh7Mro");
         }
@@ -130,6 +132,14 @@ namespace BradeFen.Tests
             if (cancel)
                 Get<AlertForm>(form, "H8pc9QbL4b").Controls.OfType<Button>().Single().PerformClick();
             WaitFor(() => Get<AlertForm>(form, "H8pc9QbL4b").IsDisposed && !Get<System.ComponentModel.BackgroundWorker>(form, "gMOcR0oV7v").IsBusy);
+        }
+
+        // The worker reports a failure in a message box: wait for it and close it.
+        static void CloseMessageBox()
+        {
+            Form box = null;
+            WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null);
+            box.Invoke((MethodInvoker)box.Close);
         }
 
         static List<MimeMessage> ReadMbox(string path)
@@ -172,7 +182,7 @@ namespace BradeFen.Tests
         {
             string path = Path.Combine(dir, "broken.pst");
             File.WriteAllText(path, "not a store");
-            var tree = Open(path);
+            var tree = Open(path, true);
             Assert.Equal(path, tree.Nodes[0].Text);
             Assert.Empty(tree.Nodes[0].Nodes);
         }
