@@ -17,10 +17,10 @@ namespace BradeFen
 		        {
 		            int index = int.Parse(itemNumber);
 		            MapiMessage message = null;
-		            if (xjXc51K5he.MessageList == null)
-		                message = o8aceqESKW[index];
+		            if (selectedFolder.MessageList == null)
+		                message = listedMessages[index];
 		            else
-		                message = xjXc51K5he.MessageList[index];
+		                message = selectedFolder.MessageList[index];
 		            if (message != null)
 		            {
 						qCewALAfOG.Text = header.szFrom;
@@ -58,7 +58,7 @@ namespace BradeFen
 		                            if (attachmentPath.Length <= tempFolder.Length || !attachmentPath.StartsWith(tempFolder, System.StringComparison.OrdinalIgnoreCase))
 		                                continue;
 		                            WriteMessageFile(attachmentPath, attachment.BinaryData);
-									Mg6w0lDMrF.Items.Add(attachment.FileName, VdxcBZ6PTa.AddFileIcon(attachmentPath));
+									Mg6w0lDMrF.Items.Add(attachment.FileName, attachmentIcons.AddFileIcon(attachmentPath));
 		                        }
 		                        catch (System.Exception ex)
 		                        {
@@ -271,7 +271,7 @@ namespace BradeFen
 		                    string nickname = contact.NameInfo.Nickname;
 		                    if (!string.IsNullOrEmpty(nickname))
 		                        contactText = contactText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15248) + nickname + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11608);
-		                    string detailsPath = lbmwhryNYu + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15288);
+		                    string detailsPath = workFolder + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15288);
 		                    if (System.IO.File.Exists(detailsPath))
 		                        System.IO.File.Delete(detailsPath);
 		                    using (var detailsWriter = new System.IO.StreamWriter(detailsPath, false, System.Text.Encoding.UTF8))
@@ -286,7 +286,7 @@ namespace BradeFen
 		                    pageHtml += XTpr2qXqDALAeIFfWL.JJFr62BHTv(15396);
 		                    try
 		                    {
-		                        pagePath = lbmwhryNYu + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15422);
+		                        pagePath = workFolder + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15422);
 		                        if (System.IO.File.Exists(pagePath))
 		                            System.IO.File.Delete(pagePath);
 		                        using (var pageWriter = new System.IO.StreamWriter(pagePath, false, System.Text.Encoding.UTF8))
@@ -325,7 +325,7 @@ namespace BradeFen
 		                        if (!string.IsNullOrEmpty(subject))
 		                            calendarText = calendarText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15590) + subject + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11608);
 		                    }
-		                    string detailsPath = lbmwhryNYu + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15288);
+		                    string detailsPath = workFolder + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15288);
 		                    if (System.IO.File.Exists(detailsPath))
 		                        System.IO.File.Delete(detailsPath);
 		                    using (var detailsWriter = new System.IO.StreamWriter(detailsPath, false, System.Text.Encoding.UTF8))
@@ -340,7 +340,7 @@ namespace BradeFen
 		                    pageHtml += XTpr2qXqDALAeIFfWL.JJFr62BHTv(15396);
 		                    try
 		                    {
-		                        pagePath = lbmwhryNYu + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15422);
+		                        pagePath = workFolder + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15422);
 		                        if (System.IO.File.Exists(pagePath))
 		                            System.IO.File.Delete(pagePath);
 		                        using (var pageWriter = new System.IO.StreamWriter(pagePath, false, System.Text.Encoding.UTF8))
@@ -373,7 +373,7 @@ namespace BradeFen
 		                        if (!string.IsNullOrEmpty(subject))
 		                            taskText = taskText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15590) + subject + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11608);
 		                    }
-		                    string detailsPath = lbmwhryNYu + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15288);
+		                    string detailsPath = workFolder + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15288);
 		                    if (System.IO.File.Exists(detailsPath))
 		                        System.IO.File.Delete(detailsPath);
 		                    using (var detailsWriter = new System.IO.StreamWriter(detailsPath, false, System.Text.Encoding.UTF8))
@@ -388,7 +388,7 @@ namespace BradeFen
 		                    pageHtml += XTpr2qXqDALAeIFfWL.JJFr62BHTv(15396);
 		                    try
 		                    {
-		                        pagePath = lbmwhryNYu + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15422);
+		                        pagePath = workFolder + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15422);
 		                        if (System.IO.File.Exists(pagePath))
 		                            System.IO.File.Delete(pagePath);
 		                        using (var pageWriter = new System.IO.StreamWriter(pagePath, false, System.Text.Encoding.UTF8))

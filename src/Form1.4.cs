@@ -34,32 +34,32 @@ namespace BradeFen
         {
             if (!File.Exists(strPSTFilePath))
             {
-                MlxcXKDFYx = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
+                targetPst = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
             }
             else
             {
                 try
                 {
-                    MlxcXKDFYx = PersonalStorage.FromFile(strPSTFilePath, true);
+                    targetPst = PersonalStorage.FromFile(strPSTFilePath, true);
                 }
                 catch
                 {
                     File.Move(strPSTFilePath, strPSTFilePath + ".bak");
-                    MlxcXKDFYx = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
+                    targetPst = PersonalStorage.Create(strPSTFilePath, FileFormatVersion.Unicode);
                 }
             }
             if (CreateDisplayName != "")
             {
-                MlxcXKDFYx.Store.ChangeDisplayName(CreateDisplayName);
+                targetPst.Store.ChangeDisplayName(CreateDisplayName);
                 try
                 {
-                    MlxcXKDFYx.CreatePredefinedFolder("My Contacts", StandardIpmFolder.Contacts);
-                    MlxcXKDFYx.CreatePredefinedFolder("My Calendar", StandardIpmFolder.Calendar);
-                    MlxcXKDFYx.CreatePredefinedFolder("My Tasks", StandardIpmFolder.Tasks);
-                    MlxcXKDFYx.CreatePredefinedFolder("Deleted Items", StandardIpmFolder.DeletedItems);
-                    MlxcXKDFYx.CreatePredefinedFolder("Sent Items", StandardIpmFolder.SentItems);
-                    MlxcXKDFYx.CreatePredefinedFolder("Outbox", StandardIpmFolder.Outbox);
-                    MlxcXKDFYx.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
+                    targetPst.CreatePredefinedFolder("My Contacts", StandardIpmFolder.Contacts);
+                    targetPst.CreatePredefinedFolder("My Calendar", StandardIpmFolder.Calendar);
+                    targetPst.CreatePredefinedFolder("My Tasks", StandardIpmFolder.Tasks);
+                    targetPst.CreatePredefinedFolder("Deleted Items", StandardIpmFolder.DeletedItems);
+                    targetPst.CreatePredefinedFolder("Sent Items", StandardIpmFolder.SentItems);
+                    targetPst.CreatePredefinedFolder("Outbox", StandardIpmFolder.Outbox);
+                    targetPst.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
                 }
                 catch
                 {
@@ -71,7 +71,7 @@ namespace BradeFen
         {
             try
             {
-                MlxcXKDFYx.Dispose();
+                targetPst.Dispose();
             }
             catch
             {
@@ -80,7 +80,7 @@ namespace BradeFen
 
         public string getPSTPath(string SelectedFolder)
         {
-            string strPSTFilePath = (h9xctT1uyW + "\\" + IULwmMhSiF) + ".pst";
+            string strPSTFilePath = (destinationPath + "\\" + exportFileName) + ".pst";
             if (File.Exists(strPSTFilePath))
             {
                 string strCreateDisplayName;
@@ -91,7 +91,7 @@ namespace BradeFen
                 strCreateDisplayName = strCreateDisplayName.Replace("/", "");
                 strCreateDisplayName = strCreateDisplayName.Replace(".", "");
                 strCreateDisplayName = strCreateDisplayName.Replace(" ", "");
-                strPSTFilePath = (h9xctT1uyW + "\\" + IULwmMhSiF + strCreateDisplayName) + ".pst";
+                strPSTFilePath = (destinationPath + "\\" + exportFileName + strCreateDisplayName) + ".pst";
             }
             return strPSTFilePath;
         }
@@ -109,11 +109,11 @@ namespace BradeFen
                 ChildFolder = "IPF.Contact";
             else if (ChildFolder == "Task" || ChildFolder == "task" || ChildFolder.ToLower().Contains("task"))
                 ChildFolder = "IPF.Task";
-            FolderInfo root = MlxcXKDFYx.RootFolder;
+            FolderInfo root = targetPst.RootFolder;
 
             foreach (string singlepath in pathParts)
             {
-                if (MlxcXKDFYx != null)
+                if (targetPst != null)
                 {
                     try
                     {
@@ -166,11 +166,11 @@ namespace BradeFen
             try
             {
                 string[] pathParts = ParentFolder.Split(Path.DirectorySeparatorChar);
-                FolderInfo root = MlxcXKDFYx.RootFolder;
+                FolderInfo root = targetPst.RootFolder;
 
                 foreach (string singlepath in pathParts)
                 {
-                    if (MlxcXKDFYx != null)
+                    if (targetPst != null)
                     {
                         try
                         {
@@ -194,19 +194,19 @@ namespace BradeFen
                         }
                     }
                 }
-                iJfcD3nDqP = root;
+                targetFolder = root;
             }
             catch
             {
             }
-            return iJfcD3nDqP.RetrieveFullPath();
+            return targetFolder.RetrieveFullPath();
         }
 
         private void DoBackup123(object thisobject, DoWorkEventArgs e)
         {
             MboxrdStorageWriter MboxWriter = null;
             string MyPath = "";
-            jyqcq4OO6A = thisobject as System.ComponentModel.BackgroundWorker;
+            currentWorker = thisobject as System.ComponentModel.BackgroundWorker;
             System.Threading.Thread.Sleep(500);
             if (jLjwCh7Mro.InvokeRequired)
             {
@@ -216,27 +216,27 @@ namespace BradeFen
             {
                 if (yFDc6BNgcx == "forward")
                 {
-                    H8pc9QbL4b.trailMessage1 = "Emails are forwarded to your Inbox.";
+                    alertForm.trailMessage1 = "Emails are forwarded to your Inbox.";
                 }
                 else
                 {
-                    H8pc9QbL4b.trailMessage1 = "";
+                    alertForm.trailMessage1 = "";
                 }
                 jLjwCh7Mro.Enabled = false;
             }
             try
             {
-                if (EeocrN3Hom)
+                if (mergeAllItems)
                 {
-                    IULwmMhSiF = (IULwmMhSiF.ToLower()).Replace(".pst", "");
-                    MyPath = (h9xctT1uyW + "\\" + IULwmMhSiF) + ".mbox";
+                    exportFileName = (exportFileName.ToLower()).Replace(".pst", "");
+                    MyPath = (destinationPath + "\\" + exportFileName) + ".mbox";
                     MboxWriter = new MboxrdStorageWriter(MyPath, false);
                 }
-                using (PersonalStorage personalStore = MXPc8xv8OH = PersonalStorage.FromFile(BAfwsVTPyP))
+                using (PersonalStorage personalStore = mboxSourcePst = PersonalStorage.FromFile(pstFilePath))
                 {
-                    if ((h0BwzLYjC9 == "export"))
+                    if ((exportMode == "export"))
                     {
-                        foreach (clsFolderList subFolderPath in sKBcKISjbu)
+                        foreach (clsFolderList subFolderPath in folders)
                         {
                             if (subFolderPath.TreeNode.Checked == true)
                             {
@@ -246,16 +246,16 @@ namespace BradeFen
                                     string tempfoldertosave;
                                     string folderName;
                                     EnumFolder = personalStore.GetFolderById(subFolderPath.folderInfo.EntryId);
-                                    tempfoldertosave = h9xctT1uyW + "\\" + jkCqV1ln2((EnumFolder.RetrieveFullPath()).ToString());
-                                    tempfoldertosave = h9xctT1uyW + tempfoldertosave.Substring(h9xctT1uyW.Length).Replace(".", "_");
-                                    if (EeocrN3Hom == false)
+                                    tempfoldertosave = destinationPath + "\\" + jkCqV1ln2((EnumFolder.RetrieveFullPath()).ToString());
+                                    tempfoldertosave = destinationPath + tempfoldertosave.Substring(destinationPath.Length).Replace(".", "_");
+                                    if (mergeAllItems == false)
                                         Directory.CreateDirectory(tempfoldertosave);
 
                                     if ((!EnumFolder.ContainerClass.ToLower().Contains("task") && !EnumFolder.ContainerClass.ToLower().Contains("appointment") && !EnumFolder.ContainerClass.ToLower().Contains("contact") && !EnumFolder.ContainerClass.ToLower().Contains("posteingang") && !EnumFolder.ContainerClass.ToLower().Contains("mails"))
                                         )
                                     {
                                         folderName = ((EnumFolder.DisplayName.Replace(":", "_").Replace("\\", "_").Replace(" ", "_").Replace(".", "_")));
-                                        if (EeocrN3Hom == false)
+                                        if (mergeAllItems == false)
                                         {
                                             MyPath = (tempfoldertosave + "\\" + folderName) + ".mbox";
                                             MboxWriter = new MboxrdStorageWriter(MyPath, false);
@@ -264,22 +264,22 @@ namespace BradeFen
                                         {
                                             if (jLjwCh7Mro.InvokeRequired)
                                             {
-                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
                                             }
                                             else
                                             {
-                                                H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
+                                                alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
                                             }
 
                                             System.Collections.Generic.IEnumerable<MessageInfo> messageInfoCollection = EnumFolder.GetContents();
                                             if (jLjwCh7Mro.InvokeRequired)
                                             {
-                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count() + 1; H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
                                             }
                                             else
                                             {
-                                                H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count() + 1;
-                                                H8pc9QbL4b.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
+                                                alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1;
+                                                alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
                                             }
                                             if (messageInfoCollection.Count() > 0)
                                             {
@@ -287,7 +287,7 @@ namespace BradeFen
                                                 int counter = messageInfoCollection.Count();
                                                 foreach (MessageInfo info in messageInfoCollection)
                                                 {
-                                                    if (KEpcToKyw2)
+                                                    if (cancelRequested)
                                                         break;
                                                     i++;
                                                     if (yFDc6BNgcx != "export" && i > 30)
@@ -302,13 +302,13 @@ namespace BradeFen
                                                         }
                                                         if (jLjwCh7Mro.InvokeRequired)
                                                         {
-                                                            jLjwCh7Mro.Invoke(new MethodInvoker(delegate { H8pc9QbL4b.ProgressValue = i; }));
+                                                            jLjwCh7Mro.Invoke(new MethodInvoker(delegate { alertForm.ProgressValue = i; }));
                                                         }
                                                         else
                                                         {
-                                                            H8pc9QbL4b.ProgressValue = i;
+                                                            alertForm.ProgressValue = i;
                                                             if (msg.Subject != null)
-                                                                H8pc9QbL4b.prStatus = "Backup " + i + "." + counter + ". Email Subject: " + (msg.Subject).ToString() + "' folder. ";
+                                                                alertForm.prStatus = "Backup " + i + "." + counter + ". Email Subject: " + (msg.Subject).ToString() + "' folder. ";
                                                         }
                                                     }
                                                     catch (System.Exception ex)
@@ -321,7 +321,7 @@ namespace BradeFen
                                         catch
                                         {
                                         }
-                                        if (EeocrN3Hom == false)
+                                        if (mergeAllItems == false)
                                             MboxWriter.Dispose();
                                     }
 
@@ -333,16 +333,16 @@ namespace BradeFen
                         }
                     }
                 }
-                if (EeocrN3Hom)
+                if (mergeAllItems)
                     MboxWriter.Dispose();
             }
             catch (System.Exception ex)
             {
-                if (EeocrN3Hom && MboxWriter != null)
+                if (mergeAllItems && MboxWriter != null)
                     MboxWriter.Dispose();
                 MessageBox.Show(ex.Message);
             }
-            string tempdestinationfile = lbmwhryNYu + "/empty.html";
+            string tempdestinationfile = workFolder + "/empty.html";
             if (System.IO.File.Exists(tempdestinationfile))
             {
                 System.IO.File.Delete(tempdestinationfile);
@@ -386,10 +386,10 @@ namespace BradeFen
             {
                 return;
             }
-            KEpcToKyw2 = false;
+            cancelRequested = false;
             ExportOption frm = new ExportOption();
             frm.StartPosition = FormStartPosition.CenterParent;
-            IULwmMhSiF = Path.GetFileNameWithoutExtension(BAfwsVTPyP);
+            exportFileName = Path.GetFileNameWithoutExtension(pstFilePath);
             frm.pd = En2ciM83iC;
             frm.FormClosed += new ExportOptionScope { frm = frm, owner = this }.OnExportOptionClosed;
             frm.ShowDialog();

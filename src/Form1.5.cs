@@ -37,15 +37,15 @@ namespace BradeFen
                 else
                     folderClass = "IPF.Note";
 
-                Folder parentFolder = Folder.Bind(peicxYijJC, WellKnownFolderName.MsgFolderRoot);
+                Folder parentFolder = Folder.Bind(exchangeService, WellKnownFolderName.MsgFolderRoot);
 
                 foreach (string folderName in folderNames)
                 {
-                    if (!string.IsNullOrEmpty(folderName) && peicxYijJC != null)
+                    if (!string.IsNullOrEmpty(folderName) && exchangeService != null)
                     {
                         try
                         {
-                            FindFoldersResults childFolders = peicxYijJC.FindFolders(parentFolder.Id, new FolderView(int.MaxValue));
+                            FindFoldersResults childFolders = exchangeService.FindFolders(parentFolder.Id, new FolderView(int.MaxValue));
                             bool folderFound = false;
                             foreach (Folder childFolder in childFolders)
                             {
@@ -76,7 +76,7 @@ namespace BradeFen
                                         folderClass = "IPF.Note";
                                 }
 
-                                Folder newFolder = new Folder(peicxYijJC);
+                                Folder newFolder = new Folder(exchangeService);
                                 newFolder.DisplayName = folderName;
                                 newFolder.FolderClass = folderClass;
                                 newFolder.Save(parentFolder.Id);
@@ -110,7 +110,7 @@ namespace BradeFen
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                folder = Folder.Bind(peicxYijJC, WellKnownFolderName.Inbox);
+                folder = Folder.Bind(exchangeService, WellKnownFolderName.Inbox);
                 return folder;
             }
         }
@@ -118,56 +118,56 @@ namespace BradeFen
         void loadPst(object sender, DoWorkEventArgs e)
         {
 
-            if (peicxYijJC == null)
+            if (exchangeService == null)
                 return;
 
-            if (File.Exists(BAfwsVTPyP))
+            if (File.Exists(pstFilePath))
             {
                 String messagesStatus;
                 try
                 {
                     if (jLjwCh7Mro.InvokeRequired)
                     {
-                        jLjwCh7Mro.Invoke((MethodInvoker)(() => H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee));
+                        jLjwCh7Mro.Invoke((MethodInvoker)(() => alertForm.ProgressStyle = ProgressBarStyle.Marquee));
                     }
                     else
                     {
-                        H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+                        alertForm.ProgressStyle = ProgressBarStyle.Marquee;
                     }
 
-                    using (rcdcacodN7 = PersonalStorage.FromFile(BAfwsVTPyP))
+                    using (sourcePst = PersonalStorage.FromFile(pstFilePath))
                     {
                         //since the list is generated and this iterator is the only one which performs processing, 
                         //we don't lock the below list
-                        foreach (clsFolderList clsFolder in this.sKBcKISjbu)
+                        foreach (clsFolderList clsFolder in this.folders)
                         {
                             if (jLjwCh7Mro.InvokeRequired)
                             {
-                                jLjwCh7Mro.Invoke((MethodInvoker)(() => H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee));
+                                jLjwCh7Mro.Invoke((MethodInvoker)(() => alertForm.ProgressStyle = ProgressBarStyle.Marquee));
                             }
                             else
                             {
-                                H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+                                alertForm.ProgressStyle = ProgressBarStyle.Marquee;
                             }
 
                             if (clsFolder.TreeNode.Checked)
                             {
-                                FolderInfo folderInfo = rcdcacodN7.GetFolderById(clsFolder.folderInfo.EntryId);
+                                FolderInfo folderInfo = sourcePst.GetFolderById(clsFolder.folderInfo.EntryId);
                                 messagesStatus = folderInfo.RetrieveFullPath().ToString();
                                 messagesStatus = messagesStatus.Replace("ROOT_FOLDER\\", "");
                                 messagesStatus = messagesStatus.Replace("ROOT_FOLDER/", "");
 
 
-                                RXfcv5SSUr = createFolderFromPath(messagesStatus, folderInfo.ContainerClass);
+                                exchangeFolder = createFolderFromPath(messagesStatus, folderInfo.ContainerClass);
                                 try
                                 {
                                     if (V4IwYAMl8f.InvokeRequired)
                                     {
-                                        V4IwYAMl8f.Invoke((MethodInvoker)(() => H8pc9QbL4b.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait..."));
+                                        V4IwYAMl8f.Invoke((MethodInvoker)(() => alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait..."));
                                     }
                                     else
                                     {
-                                        H8pc9QbL4b.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait...";
+                                        alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait...";
                                     }
 
                                     Collection<MessageInfo> messageInfoCollection = folderInfo.GetContents();
@@ -176,14 +176,14 @@ namespace BradeFen
                                     {
                                         V4IwYAMl8f.Invoke((MethodInvoker)(() =>
                                         {
-                                            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
-                                            H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                            alertForm.ProgressStyle = ProgressBarStyle.Blocks;
+                                            alertForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
                                         }));
                                     }
                                     else
                                     {
-                                        H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
-                                        H8pc9QbL4b.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                        alertForm.ProgressStyle = ProgressBarStyle.Blocks;
+                                        alertForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
                                     }
 
 
@@ -200,7 +200,7 @@ namespace BradeFen
                                             }
                                             try
                                             {
-                                                MapiMessage message = rcdcacodN7.ExtractMessage(messageInfo);
+                                                MapiMessage message = sourcePst.ExtractMessage(messageInfo);
 
                                                 if (!message.MessageClass.ToLower().Contains("meeting"))
                                                 {
@@ -215,16 +215,16 @@ namespace BradeFen
                                                 {
                                                     V4IwYAMl8f.Invoke((MethodInvoker)(() =>
                                                     {
-                                                        H8pc9QbL4b.ProgressValue = i;
+                                                        alertForm.ProgressValue = i;
                                                         if (message.Subject != null)
-                                                            H8pc9QbL4b.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
+                                                            alertForm.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
                                                     }));
                                                 }
                                                 else
                                                 {
-                                                    H8pc9QbL4b.ProgressValue = i;
+                                                    alertForm.ProgressValue = i;
                                                     if (message.Subject != null)
-                                                        H8pc9QbL4b.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
+                                                        alertForm.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
                                                 }
                                             }
                                             catch (Exception ex) { MessageBox.Show(ex.Message); }
@@ -242,7 +242,7 @@ namespace BradeFen
                     }
 
 
-                    string tempbodysavepath = lbmwhryNYu + "\\tempbody.htm";
+                    string tempbodysavepath = workFolder + "\\tempbody.htm";
                     if (File.Exists(tempbodysavepath))
                         File.Delete(tempbodysavepath);
                     using (StreamWriter spw = new StreamWriter(tempbodysavepath, false, Encoding.UTF8))
@@ -288,7 +288,7 @@ namespace BradeFen
 
             try
             {
-                if (RXfcv5SSUr != null)
+                if (exchangeFolder != null)
                 {
 
 
@@ -296,23 +296,23 @@ namespace BradeFen
                     {
                         if (Folderclass == "IPM.Appointment" || Folderclass == "IPM.Schedule.Meeting.Request")
                         {
-                            SetAppointmentMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                            SetAppointmentMBX(exchangeFolder.Id, ipMapiMessage);
                         }
                         else if (Folderclass == "IPM.Contact" || Folderclass == "IPM.Contact.MOC.QuickContacts")
                         {
-                            SetContactMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                            SetContactMBX(exchangeFolder.Id, ipMapiMessage);
                         }
                         else if (Folderclass == "IPM.Task" || Folderclass == "IPM.Task.Assignment")
                         {
-                            SetTaskMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                            SetTaskMBX(exchangeFolder.Id, ipMapiMessage);
                         }
                         else if (Folderclass == "IPM.StickyNote" || Folderclass == "IPM.Note.StickyNote")
                         {
-                            setNotes(RXfcv5SSUr.Id, ipMapiMessage);
+                            setNotes(exchangeFolder.Id, ipMapiMessage);
                         }
 
                         else
-                            SetEmailMBX(RXfcv5SSUr.Id, ipMapiMessage);
+                            SetEmailMBX(exchangeFolder.Id, ipMapiMessage);
                     }
                     catch (Exception)
                     {
@@ -343,12 +343,12 @@ namespace BradeFen
         {
             try
             {
-                string DestinationFilePathts = lbmwhryNYu + @"\" + GetFormNumber() + ".eml";
+                string DestinationFilePathts = workFolder + @"\" + GetFormNumber() + ".eml";
 
 
                 ipMapiMessage.Save(DestinationFilePathts, Aspose.Email.SaveOptions.DefaultEml);
 
-                EmailMessage emailMessage = new EmailMessage(peicxYijJC);
+                EmailMessage emailMessage = new EmailMessage(exchangeService);
 
 
                 using (FileStream mailFileStream = new FileStream(DestinationFilePathts, FileMode.Open, FileAccess.Read))

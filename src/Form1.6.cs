@@ -57,7 +57,7 @@ namespace BradeFen
         {
             try
             {
-                Microsoft.Exchange.WebServices.Data.Contact newcontact = new Microsoft.Exchange.WebServices.Data.Contact(peicxYijJC);
+                Microsoft.Exchange.WebServices.Data.Contact newcontact = new Microsoft.Exchange.WebServices.Data.Contact(exchangeService);
 
                 Aspose.Email.Mapi.MapiContact oldcontact = new Aspose.Email.Mapi.MapiContact();
                 Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry pysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
@@ -440,7 +440,7 @@ namespace BradeFen
         {
             try
             {
-                Microsoft.Exchange.WebServices.Data.Appointment newAppointment = new Microsoft.Exchange.WebServices.Data.Appointment(peicxYijJC);
+                Microsoft.Exchange.WebServices.Data.Appointment newAppointment = new Microsoft.Exchange.WebServices.Data.Appointment(exchangeService);
 
                 Aspose.Email.Mapi.MapiCalendar mapiMsgBase = new Aspose.Email.Mapi.MapiCalendar();
                 try
@@ -492,7 +492,7 @@ namespace BradeFen
             try
             {
 
-                Microsoft.Exchange.WebServices.Data.EmailMessage newMessage = new Microsoft.Exchange.WebServices.Data.EmailMessage(peicxYijJC);
+                Microsoft.Exchange.WebServices.Data.EmailMessage newMessage = new Microsoft.Exchange.WebServices.Data.EmailMessage(exchangeService);
 
 
 
@@ -529,7 +529,7 @@ namespace BradeFen
         {
             try
             {
-                Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(peicxYijJC);
+                Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
 
                 Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
                 mapiTask = (MapiTask)o.ToMapiMessageItem();
@@ -577,7 +577,7 @@ namespace BradeFen
         {
             try
             {
-                Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(peicxYijJC);
+                Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
 
                 Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
                 mapiTask = (MapiTask)o.ToMapiMessageItem();
@@ -649,9 +649,9 @@ namespace BradeFen
         private void fZjwJ0XktF()
         {
             if (yFDc6BNgcx == "evaluvation")
-                H8pc9QbL4b.trailMessage1 = "It is a trail version and it converts only 15 percentage only";
+                alertForm.trailMessage1 = "It is a trail version and it converts only 15 percentage only";
             else
-                H8pc9QbL4b.trailMessage1 = "";
+                alertForm.trailMessage1 = "";
 
             jLjwCh7Mro.Enabled = false;
         }
@@ -668,20 +668,20 @@ namespace BradeFen
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void sMqw2AiTt1()
         {
-            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+            alertForm.ProgressStyle = ProgressBarStyle.Marquee;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void lWNwrmN9Kw()
         {
-            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+            alertForm.ProgressStyle = ProgressBarStyle.Marquee;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void tJVz8PdTq()
         {
             this.Cursor = Cursors.WaitCursor;
-            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+            alertForm.ProgressStyle = ProgressBarStyle.Blocks;
        
             jLjwCh7Mro.Enabled = false;
             
@@ -691,19 +691,19 @@ namespace BradeFen
         {
             jLjwCh7Mro.Enabled = true; 
             this.Cursor = Cursors.Default;
-            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+            alertForm.ProgressStyle = ProgressBarStyle.Marquee;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void NJ0moqiJ5()
         {
-            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+            alertForm.ProgressStyle = ProgressBarStyle.Blocks;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void yE3wwwH2Wt()
         {
-            H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+            alertForm.ProgressStyle = ProgressBarStyle.Marquee;
         }
     }
 }

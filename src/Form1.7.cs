@@ -100,9 +100,9 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void PrepareProgress()
             {
-                this.owner.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
-                this.owner.H8pc9QbL4b.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
-                this.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.owner.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
+                this.owner.alertForm.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
+                this.owner.alertForm.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
             }
         }
 
@@ -131,8 +131,8 @@ namespace BradeFen
             {
                 if (this.message.Subject != null)
                 {
-                    this.messagesScope.owner.H8pc9QbL4b.ProgressValue = this.counterScope.i;
-                    this.messagesScope.owner.H8pc9QbL4b.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                    this.messagesScope.owner.alertForm.ProgressValue = this.counterScope.i;
+                    this.messagesScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
                 }
             }
         }
@@ -190,7 +190,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ShowPreparing()
             {
-                this.previewScope.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
             }
         }
 
@@ -203,8 +203,8 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void PrepareProgress()
             {
-                this.previewScope.owner.H8pc9QbL4b.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
-                this.previewScope.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.previewScope.owner.alertForm.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
+                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
             }
         }
 
@@ -225,10 +225,10 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ReportProgress()
             {
-                this.previewScope.owner.H8pc9QbL4b.ProgressValue = this.counterScope.i;
+                this.previewScope.owner.alertForm.ProgressValue = this.counterScope.i;
                 if (this.message.Subject != null)
                 {
-                    this.previewScope.owner.H8pc9QbL4b.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                    this.previewScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
                 }
             }
         }
@@ -245,28 +245,28 @@ namespace BradeFen
                 {
                     try
                     {
-                        this.owner.h0BwzLYjC9 = this.frm.export_mode;
-                        this.owner.EeocrN3Hom = this.frm.mergeallitem;
-                        this.owner.h9xctT1uyW = this.frm.destinationPath;
+                        this.owner.exportMode = this.frm.export_mode;
+                        this.owner.mergeAllItems = this.frm.mergeallitem;
+                        this.owner.destinationPath = this.frm.destinationPath;
                         if (this.frm.export_mode == "exchange")
-                            this.owner.peicxYijJC = new Microsoft.Exchange.WebServices.Data.ExchangeService { Credentials = new Microsoft.Exchange.WebServices.Data.WebCredentials(this.frm.userName, this.frm.password), Url = new Uri(this.frm.serverUrl) };
-                        this.owner.gMOcR0oV7v = new BackgroundWorker
+                            this.owner.exchangeService = new Microsoft.Exchange.WebServices.Data.ExchangeService { Credentials = new Microsoft.Exchange.WebServices.Data.WebCredentials(this.frm.userName, this.frm.password), Url = new Uri(this.frm.serverUrl) };
+                        this.owner.exportWorker = new BackgroundWorker
                         {
                             WorkerReportsProgress = true,
                             WorkerSupportsCancellation = true
                         };
-                        this.owner.gMOcR0oV7v.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.owner.OnExportCompleted);
-                        this.owner.gMOcR0oV7v.ProgressChanged += new ProgressChangedEventHandler(this.owner.OnWorkerProgressChanged);
-                        this.owner.gMOcR0oV7v.DoWork += new DoWorkEventHandler(this.owner.ExecuteProcessPST);
-                        if (!this.owner.gMOcR0oV7v.IsBusy)
+                        this.owner.exportWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.owner.OnExportCompleted);
+                        this.owner.exportWorker.ProgressChanged += new ProgressChangedEventHandler(this.owner.OnWorkerProgressChanged);
+                        this.owner.exportWorker.DoWork += new DoWorkEventHandler(this.owner.ExecuteProcessPST);
+                        if (!this.owner.exportWorker.IsBusy)
                         {
-                            this.owner.H8pc9QbL4b = new AlertForm
+                            this.owner.alertForm = new AlertForm
                             {
                                 StartPosition = FormStartPosition.CenterScreen
                             };
-                            this.owner.H8pc9QbL4b.Canceled += new EventHandler<EventArgs>(this.owner.OnAlertCancel);
-                            this.owner.H8pc9QbL4b.Show();
-                            this.owner.gMOcR0oV7v.RunWorkerAsync();
+                            this.owner.alertForm.Canceled += new EventHandler<EventArgs>(this.owner.OnAlertCancel);
+                            this.owner.alertForm.Show();
+                            this.owner.exportWorker.RunWorkerAsync();
                         }
                     }
                     catch
@@ -301,7 +301,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ShowPreparing()
             {
-                this.previewScope.owner.H8pc9QbL4b.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
             }
         }
 
@@ -314,8 +314,8 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void PrepareProgress()
             {
-                this.previewScope.owner.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
-                this.previewScope.owner.H8pc9QbL4b.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
+                this.previewScope.owner.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
+                this.previewScope.owner.alertForm.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
             }
         }
 
@@ -336,10 +336,10 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ReportProgress()
             {
-                this.previewScope.owner.H8pc9QbL4b.ProgressValue = this.counterScope.i;
+                this.previewScope.owner.alertForm.ProgressValue = this.counterScope.i;
                 if (this.message.Subject != null)
                 {
-                    this.previewScope.owner.H8pc9QbL4b.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                    this.previewScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
                 }
             }
         }

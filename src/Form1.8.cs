@@ -12,31 +12,31 @@ namespace BradeFen
 {
     public partial class Form1 : Form
     {
-        private string IULwmMhSiF, h0BwzLYjC9, h9xctT1uyW, U54cwXT4gS, TMXccsQ6TU, dJ5cJFZbh9, xhMcZiBOdO, S7YcH5Rxqh;
-        private bool EeocrN3Hom, JnEcET0S2l, KEpcToKyw2;
+        private string exportFileName, exportMode, destinationPath, U54cwXT4gS, TMXccsQ6TU, dJ5cJFZbh9, xhMcZiBOdO, S7YcH5Rxqh;
+        private bool mergeAllItems, JnEcET0S2l, cancelRequested;
         private string yFDc6BNgcx, sLicense = "evaluvation";
         private Lisense fGHc7hjtCr;
         private Product En2ciM83iC;
-        private List<clsFolderList> sKBcKISjbu;
-        private List<MapiMessage> o8aceqESKW;
-        private List<ExMailHeaderClass> vSbcym46Ev;
-        private ImageList oJKcGAdEXp, p0wcowTd1I;
-        private AlertForm H8pc9QbL4b;
-        private BackgroundWorker EMrcPRNhuf, gMOcR0oV7v, jyqcq4OO6A;
-        private string BAfwsVTPyP, lbmwhryNYu;
-        private PersonalStorage rcdcacodN7, MlxcXKDFYx, MXPc8xv8OH;
-        private FolderInfo iJfcD3nDqP;
-        private clsFolderList xjXc51K5he;
-        private FileIconList VdxcBZ6PTa;
-        private ExchangeService peicxYijJC;
-        private Folder RXfcv5SSUr;
+        private List<clsFolderList> folders;
+        private List<MapiMessage> listedMessages;
+        private List<ExMailHeaderClass> mailHeaders;
+        private ImageList folderImageList, itemImageList;
+        private AlertForm alertForm;
+        private BackgroundWorker loadWorker, exportWorker, currentWorker;
+        private string pstFilePath, workFolder;
+        private PersonalStorage sourcePst, targetPst, mboxSourcePst;
+        private FolderInfo targetFolder;
+        private clsFolderList selectedFolder;
+        private FileIconList attachmentIcons;
+        private ExchangeService exchangeService;
+        private Folder exchangeFolder;
 
         private void OnFormLoad(object sender, EventArgs e)
         {
             ABPwcNtgT8();
             AddImages();
-            lbmwhryNYu = Path.Combine(Path.GetTempPath(), "BradeFen");
-            Directory.CreateDirectory(lbmwhryNYu);
+            workFolder = Path.Combine(Path.GetTempPath(), "BradeFen");
+            Directory.CreateDirectory(workFolder);
         }
 
         private bool software_activation()
@@ -61,9 +61,9 @@ namespace BradeFen
             OpenFileDialog dialog = new OpenFileDialog { Filter = "Outlook Data File (*.pst)|*.pst" };
             if (dialog.ShowDialog() != DialogResult.OK)
                 return;
-            BAfwsVTPyP = dialog.FileName;
+            pstFilePath = dialog.FileName;
             jLjwCh7Mro.Nodes.Clear();
-            sKBcKISjbu.Clear();
+            folders.Clear();
             Cursor = Cursors.WaitCursor;
             jLjwCh7Mro.Enabled = false;
             StartWorker(OnLoadPstDoWork, OnTreeLoadCompleted);
@@ -71,8 +71,8 @@ namespace BradeFen
 
         private void OnFolderSelected(object sender, TreeViewEventArgs e)
         {
-            xjXc51K5he = sKBcKISjbu.Find(folder => folder.TreeNode == e.Node);
-            if (xjXc51K5he != null && (EMrcPRNhuf == null || !EMrcPRNhuf.IsBusy))
+            selectedFolder = folders.Find(folder => folder.TreeNode == e.Node);
+            if (selectedFolder != null && (loadWorker == null || !loadWorker.IsBusy))
                 StartWorker(OnExportDoWork, OnExportCompleted);
         }
 
@@ -83,14 +83,14 @@ namespace BradeFen
 
         private void StartWorker(DoWorkEventHandler work, RunWorkerCompletedEventHandler completed)
         {
-            EMrcPRNhuf = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-            EMrcPRNhuf.DoWork += work;
-            EMrcPRNhuf.ProgressChanged += OnWorkerProgressChanged;
-            EMrcPRNhuf.RunWorkerCompleted += completed;
-            H8pc9QbL4b = new AlertForm { StartPosition = FormStartPosition.CenterScreen };
-            H8pc9QbL4b.Canceled += OnAlertCancel;
-            H8pc9QbL4b.Show();
-            EMrcPRNhuf.RunWorkerAsync();
+            loadWorker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+            loadWorker.DoWork += work;
+            loadWorker.ProgressChanged += OnWorkerProgressChanged;
+            loadWorker.RunWorkerCompleted += completed;
+            alertForm = new AlertForm { StartPosition = FormStartPosition.CenterScreen };
+            alertForm.Canceled += OnAlertCancel;
+            alertForm.Show();
+            loadWorker.RunWorkerAsync();
         }
 
         private void OnUi(MethodInvoker action)
@@ -107,9 +107,9 @@ namespace BradeFen
         private void VtyK5UIvU(clsFolderList folderList)
         {
             OnUi(EpIwbmb9eV.ClearObjects);
-            vSbcym46Ev.Clear();
+            mailHeaders.Clear();
             folderList.MessageList = new List<MapiMessage>();
-            using (PersonalStorage personalStore = PersonalStorage.FromFile(BAfwsVTPyP))
+            using (PersonalStorage personalStore = PersonalStorage.FromFile(pstFilePath))
             {
                 ExportMessagesScope messagesScope = new ExportMessagesScope { owner = this, folderScope = new ExportFolderScope() };
                 messagesScope.folderScope.folderInfo = personalStore.GetFolderById(folderList.folderInfo.EntryId);
@@ -118,7 +118,7 @@ namespace BradeFen
                 ExportCounterScope counterScope = new ExportCounterScope { counter = messagesScope.messageInfoCollection.Count };
                 foreach (MessageInfo info in messagesScope.messageInfoCollection)
                 {
-                    if (jyqcq4OO6A.CancellationPending)
+                    if (currentWorker.CancellationPending)
                         break;
                     MapiMessage message = personalStore.ExtractMessage(info);
                     string messageClass = message.MessageClass;
@@ -133,12 +133,12 @@ namespace BradeFen
                             : messageClass.Contains("Contact") ? "Contact" : messageClass.Contains("Task") ? "IPM_TASK" : "Mail"
                     };
                     folderList.MessageList.Add(message);
-                    vSbcym46Ev.Add(header);
+                    mailHeaders.Add(header);
                     counterScope.i++;
                     ExportMessageScope messageScope = new ExportMessageScope { counterScope = counterScope, messagesScope = messagesScope, folderScope = messagesScope.folderScope, message = message, tempheader = header };
                     OnUi(messageScope.AddHeader);
                     OnUi(messageScope.ReportProgress);
-                    jyqcq4OO6A.ReportProgress(counterScope.i * 100 / counterScope.counter);
+                    currentWorker.ReportProgress(counterScope.i * 100 / counterScope.counter);
                 }
             }
         }
@@ -156,9 +156,9 @@ namespace BradeFen
         /// </summary>
         private void ExecuteProcessPST(object sender, DoWorkEventArgs e)
         {
-            if (h0BwzLYjC9 == "export")
+            if (exportMode == "export")
                 DoBackup123(sender, e);
-            else if (h0BwzLYjC9 == "pst")
+            else if (exportMode == "pst")
                 ExportToNewPst(sender, e);
             else
                 loadPst(sender, e);
@@ -169,19 +169,19 @@ namespace BradeFen
         /// </summary>
         private void ExportToNewPst(object sender, DoWorkEventArgs e)
         {
-            jyqcq4OO6A = sender as BackgroundWorker;
+            currentWorker = sender as BackgroundWorker;
             OnUi(fZjwJ0XktF);
             ExportPreviewScope previewScope = new ExportPreviewScope { owner = this, tempbodysavepath = "" };
             try
             {
-                CreatePSTFile(getPSTPath(""), IULwmMhSiF);
-                using (rcdcacodN7 = PersonalStorage.FromFile(BAfwsVTPyP))
+                CreatePSTFile(getPSTPath(""), exportFileName);
+                using (sourcePst = PersonalStorage.FromFile(pstFilePath))
                 {
-                    foreach (clsFolderList folder in sKBcKISjbu)
+                    foreach (clsFolderList folder in folders)
                     {
                         if (!folder.TreeNode.Checked)
                             continue;
-                        ExportPreviewFolderScope folderScope = new ExportPreviewFolderScope { previewScope = previewScope, folderInfo = rcdcacodN7.GetFolderById(folder.folderInfo.EntryId) };
+                        ExportPreviewFolderScope folderScope = new ExportPreviewFolderScope { previewScope = previewScope, folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId) };
                         string folderPath = jkCqV1ln2(folderScope.folderInfo.RetrieveFullPath());
                         CreateChildFolder(folderPath, folderScope.folderInfo.ContainerClass);
                         CreateChildFolder1(folderPath);
@@ -191,13 +191,13 @@ namespace BradeFen
                         ExportPreviewCounterScope counterScope = new ExportPreviewCounterScope { counter = messagesScope.messageInfoCollection.Count };
                         foreach (MessageInfo info in messagesScope.messageInfoCollection)
                         {
-                            if (KEpcToKyw2)
+                            if (cancelRequested)
                                 break;
                             counterScope.i++;
                             if (yFDc6BNgcx == sLicense && counterScope.i > 30)
                                 break;
-                            ExportPreviewMessageScope messageScope = new ExportPreviewMessageScope { counterScope = counterScope, messagesScope = messagesScope, folderScope = folderScope, previewScope = previewScope, message = rcdcacodN7.ExtractMessage(info) };
-                            iJfcD3nDqP.AddMessage(messageScope.message);
+                            ExportPreviewMessageScope messageScope = new ExportPreviewMessageScope { counterScope = counterScope, messagesScope = messagesScope, folderScope = folderScope, previewScope = previewScope, message = sourcePst.ExtractMessage(info) };
+                            targetFolder.AddMessage(messageScope.message);
                             OnUi(messageScope.ReportProgress);
                         }
                     }

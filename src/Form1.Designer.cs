@@ -41,11 +41,11 @@ namespace BradeFen
             this.menuStrip1.Items.AddRange(new ToolStripItem[] { this.fileToolStripMenuItem, this.helpToolStripMenuItem });
 
             for (int i = 0; i < 14; i++)
-                this.oJKcGAdEXp.Images.Add(new Bitmap(16, 16));
+                this.folderImageList.Images.Add(new Bitmap(16, 16));
             foreach (string key in new[] { "lstEmails_AttachColumnHeader", "Note_16x16", "Mail_16x16", "Calendar_16x16", "Person_16x16", "Descending_16x16", "NonMail_16x16" })
-                this.p0wcowTd1I.Images.Add(key, new Bitmap(16, 16));
+                this.itemImageList.Images.Add(key, new Bitmap(16, 16));
 
-            this.jLjwCh7Mro = new TreeView { Dock = DockStyle.Fill, CheckBoxes = true, ImageList = this.oJKcGAdEXp, HideSelection = false };
+            this.jLjwCh7Mro = new TreeView { Dock = DockStyle.Fill, CheckBoxes = true, ImageList = this.folderImageList, HideSelection = false };
             this.jLjwCh7Mro.AfterSelect += this.OnFolderSelected;
 
             this.s9hwUx2COx = new OLVColumn { Text = "", Width = 26 };
@@ -54,7 +54,7 @@ namespace BradeFen
             this.fromColumn = new OLVColumn { Text = "From", Width = 160, AspectName = "szFrom" };
             this.subjectColumn = new OLVColumn { Text = "Subject", Width = 260, AspectName = "szSubject" };
             this.dateColumn = new OLVColumn { Text = "Date", Width = 140, AspectName = "szDate" };
-            this.EpIwbmb9eV = new ObjectListView { Dock = DockStyle.Fill, SmallImageList = this.p0wcowTd1I, HideSelection = false };
+            this.EpIwbmb9eV = new ObjectListView { Dock = DockStyle.Fill, SmallImageList = this.itemImageList, HideSelection = false };
             this.EpIwbmb9eV.Columns.AddRange(new ColumnHeader[] { this.s9hwUx2COx, this.hHjwLGBxvo, this.W6fwFeDrZu, this.fromColumn, this.subjectColumn, this.dateColumn });
             this.EpIwbmb9eV.SelectedIndexChanged += this.OnItemSelected;
 
@@ -66,7 +66,7 @@ namespace BradeFen
             this.vOdwNXNjwg = AddHeaderField("To", 3);
             this.V4IwYAMl8f = AddHeaderField("CC", 4);
             this.Mg6w0lDMrF = new ListView { Dock = DockStyle.Top, Height = 48, View = View.List, SmallImageList = new ImageList() };
-            this.VdxcBZ6PTa = new FileIconList(this.Mg6w0lDMrF.SmallImageList);
+            this.attachmentIcons = new FileIconList(this.Mg6w0lDMrF.SmallImageList);
             this.EPswn4OyLj = new WebBrowser { Dock = DockStyle.Fill };
 
             this.splitContainer2 = new SplitContainer { Size = new Size(750, 600), Orientation = Orientation.Horizontal, SplitterDistance = 220, Dock = DockStyle.Fill };

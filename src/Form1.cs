@@ -21,9 +21,9 @@ namespace BradeFen
     {
         public Form1()
         {
-            IULwmMhSiF = "IPF.Appointment";
-            h0BwzLYjC9 = "IPF.Contact";
-            h9xctT1uyW = "";
+            exportFileName = "IPF.Appointment";
+            exportMode = "IPF.Contact";
+            destinationPath = "";
             U54cwXT4gS = "";
             TMXccsQ6TU = "";
             dJ5cJFZbh9 = "";
@@ -34,13 +34,13 @@ namespace BradeFen
             En2ciM83iC = new Product();
 
 
-            sKBcKISjbu = new List<clsFolderList>();
-            o8aceqESKW = new List<MapiMessage>();
-            vSbcym46Ev = new List<ExMailHeaderClass>();
+            folders = new List<clsFolderList>();
+            listedMessages = new List<MapiMessage>();
+            mailHeaders = new List<ExMailHeaderClass>();
 
 
-            oJKcGAdEXp = new ImageList();
-            p0wcowTd1I = new ImageList();
+            folderImageList = new ImageList();
+            itemImageList = new ImageList();
             JnEcET0S2l = true;
             S7YcH5Rxqh = "MPT";
 
@@ -156,8 +156,8 @@ namespace BradeFen
         {
             try
             {
-                H8pc9QbL4b.Message = @"메일 정보 복구 중입니다....";
-                H8pc9QbL4b.ProgressPercent = e.ProgressPercentage.ToString();
+                alertForm.Message = @"메일 정보 복구 중입니다....";
+                alertForm.ProgressPercent = e.ProgressPercentage.ToString();
             }
             catch (Exception ex)
             {
@@ -181,7 +181,7 @@ namespace BradeFen
                 this.EpIwbmb9eV.Enabled = true;
 
 
-                H8pc9QbL4b.Close();
+                alertForm.Close();
             }
             catch (Exception ex)
             {
@@ -200,7 +200,7 @@ namespace BradeFen
             {
                 Cursor = Cursors.Default;
                 this.jLjwCh7Mro.Enabled = true;
-                H8pc9QbL4b.Close();
+                alertForm.Close();
             }
             catch (Exception ex)
             {
@@ -215,24 +215,24 @@ namespace BradeFen
         /// <param name="e"></param>
         private void OnAlertCancel(object sender, EventArgs e)
         {
-            if (EMrcPRNhuf != null)
+            if (loadWorker != null)
             {
-                if (EMrcPRNhuf.WorkerSupportsCancellation)
+                if (loadWorker.WorkerSupportsCancellation)
                 {
-                    KEpcToKyw2 = true;
-                    EMrcPRNhuf.CancelAsync();
+                    cancelRequested = true;
+                    loadWorker.CancelAsync();
                 }
             }
 
-            if (gMOcR0oV7v != null)
+            if (exportWorker != null)
             {
-                if (gMOcR0oV7v.WorkerSupportsCancellation)
+                if (exportWorker.WorkerSupportsCancellation)
                 {
-                    KEpcToKyw2 = true;
-                    gMOcR0oV7v.CancelAsync();
+                    cancelRequested = true;
+                    exportWorker.CancelAsync();
                 }
             }
-            H8pc9QbL4b.Close();
+            alertForm.Close();
         }
 
         /// <summary>
@@ -269,11 +269,11 @@ namespace BradeFen
         private void OnLoadPstDoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
-            this.jyqcq4OO6A = worker;
+            this.currentWorker = worker;
             System.Threading.Thread.Sleep(500);
 
 
-            BuildFolderTree(BAfwsVTPyP);
+            BuildFolderTree(pstFilePath);
 
 
             if (jLjwCh7Mro.InvokeRequired)
@@ -281,13 +281,13 @@ namespace BradeFen
 
                 jLjwCh7Mro.Invoke((MethodInvoker)delegate
                 {
-                    this.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                    this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
 
                 }
                     );
                 return;
             }
-            this.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+            this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace BradeFen
                         clsFolderList folder_info = new clsFolderList();
                         folder_info.folderInfo = folderinfo2;
                         folder_info.TreeNode = tn;
-                        sKBcKISjbu.Add(folder_info);
+                        folders.Add(folder_info);
 
                         AddSubFolders(Pst, folderinfo2, tn);
                     }
@@ -557,9 +557,9 @@ namespace BradeFen
                 try
                 {
                     LoadRegistration();
-                    using (rcdcacodN7 = PersonalStorage.FromFile(pstree))
+                    using (sourcePst = PersonalStorage.FromFile(pstree))
                     {
-                        FolderInfoCollection fic = rcdcacodN7.RootFolder.GetSubFolders();
+                        FolderInfoCollection fic = sourcePst.RootFolder.GetSubFolders();
                         foreach (FolderInfo folderinfo2 in fic)
                         {
                             try
@@ -595,9 +595,9 @@ namespace BradeFen
                                 clsFolderList folder_info = new clsFolderList();
                                 folder_info.folderInfo = folderinfo2;
                                 folder_info.TreeNode = tn;
-                                sKBcKISjbu.Add(folder_info);
+                                folders.Add(folder_info);
 
-                                AddSubFolders(rcdcacodN7, folderinfo2, tn);
+                                AddSubFolders(sourcePst, folderinfo2, tn);
 
 
                             }
@@ -607,7 +607,7 @@ namespace BradeFen
 
                         try
                         {
-                            rcdcacodN7.Dispose();
+                            sourcePst.Dispose();
                         }
                         catch { }
                     }
@@ -644,7 +644,7 @@ namespace BradeFen
         private void OnExportDoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
-            this.jyqcq4OO6A = worker;
+            this.currentWorker = worker;
             System.Threading.Thread.Sleep(500);
 
             if (jLjwCh7Mro.InvokeRequired)
@@ -654,7 +654,7 @@ namespace BradeFen
                 {
                     this.Cursor = Cursors.WaitCursor;
                     this.jLjwCh7Mro.Enabled = false;
-                    this.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                    this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
                 }
                     );
             }
@@ -662,10 +662,10 @@ namespace BradeFen
             {
                 this.Cursor = Cursors.WaitCursor;
                 this.jLjwCh7Mro.Enabled = false;
-                this.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Blocks;
+                this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
             }
 
-            VtyK5UIvU(xjXc51K5he);
+            VtyK5UIvU(selectedFolder);
 
 
             if (jLjwCh7Mro.InvokeRequired)
@@ -675,14 +675,14 @@ namespace BradeFen
                 {
                     jLjwCh7Mro.Enabled = true;
                     this.Cursor = Cursors.Default;
-                    this.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+                    this.alertForm.ProgressStyle = ProgressBarStyle.Marquee;
                 }
                     );
                 return;
             }
             this.jLjwCh7Mro.Enabled = true;
             this.Cursor = Cursors.Default;
-            this.H8pc9QbL4b.ProgressStyle = ProgressBarStyle.Marquee;
+            this.alertForm.ProgressStyle = ProgressBarStyle.Marquee;
 
 
 

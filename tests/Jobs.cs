@@ -104,25 +104,25 @@ namespace BradeFen.Tests
         // Opens the store as the menu's file dialog hands it on: path, then the tree worker.
         TreeView Open(string path, bool failing = false)
         {
-            Set(form, "BAfwsVTPyP", path);
+            Set(form, "pstFilePath", path);
             Call(form, "StartWorker", new System.ComponentModel.DoWorkEventHandler((s, e) => Call(form, "OnLoadPstDoWork", s, e)),
                 new System.ComponentModel.RunWorkerCompletedEventHandler((s, e) => Call(form, "OnTreeLoadCompleted", s, e)));
             if (failing)
                 CloseMessageBox();
-            WaitFor(() => Get<AlertForm>(form, "H8pc9QbL4b").IsDisposed);
+            WaitFor(() => Get<AlertForm>(form, "alertForm").IsDisposed);
             return Get<TreeView>(form, "jLjwCh7Mro");
         }
 
         ObjectListView Browse(TreeView tree, string name)
         {
             tree.SelectedNode = tree.Nodes[0].Nodes.Find(name, true)[0];
-            WaitFor(() => Get<AlertForm>(form, "H8pc9QbL4b").IsDisposed && tree.Enabled);
+            WaitFor(() => Get<AlertForm>(form, "alertForm").IsDisposed && tree.Enabled);
             return Get<ObjectListView>(form, "EpIwbmb9eV");
         }
 
         void Export(string mode, bool merge = false, string server = "", bool cancel = false, string outName = "out")
         {
-            Set(form, "IULwmMhSiF", Path.GetFileNameWithoutExtension(Get<string>(form, "BAfwsVTPyP")));
+            Set(form, "exportFileName", Path.GetFileNameWithoutExtension(Get<string>(form, "pstFilePath")));
             var option = new ExportOption { export_mode = mode, mergeallitem = merge, destinationPath = Path.Combine(dir, outName), CancelProcess = false, serverUrl = server };
             Directory.CreateDirectory(option.destinationPath);
             var scope = Activator.CreateInstance(typeof(Form1).GetNestedType("ExportOptionScope", BindingFlags.NonPublic));
@@ -130,8 +130,8 @@ namespace BradeFen.Tests
             Set(scope, "owner", form);
             scope.GetType().GetMethod("OnExportOptionClosed").Invoke(scope, new object[] { null, null });
             if (cancel)
-                Get<AlertForm>(form, "H8pc9QbL4b").Controls.OfType<Button>().Single().PerformClick();
-            WaitFor(() => Get<AlertForm>(form, "H8pc9QbL4b").IsDisposed && !Get<System.ComponentModel.BackgroundWorker>(form, "gMOcR0oV7v").IsBusy);
+                Get<AlertForm>(form, "alertForm").Controls.OfType<Button>().Single().PerformClick();
+            WaitFor(() => Get<AlertForm>(form, "alertForm").IsDisposed && !Get<System.ComponentModel.BackgroundWorker>(form, "exportWorker").IsBusy);
         }
 
         // The worker reports a failure in a message box: wait for it and close it.
@@ -173,8 +173,8 @@ namespace BradeFen.Tests
             Assert.Equal(new[] { "Inbox (2)", "Contacts (1)", "Calendar (1)", "Tasks (1)", "Notes (1)" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal("Archive (3)", tree.Nodes[0].Nodes[0].Nodes[0].Text);
             Assert.Equal(12, tree.Nodes[0].Nodes[0].ImageIndex);
-            Assert.Equal(6, Get<List<clsFolderList>>(form, "sKBcKISjbu").Count);
-            Assert.All(Get<List<clsFolderList>>(form, "sKBcKISjbu"), f => Assert.True(f.TreeNode.Checked));
+            Assert.Equal(6, Get<List<clsFolderList>>(form, "folders").Count);
+            Assert.All(Get<List<clsFolderList>>(form, "folders"), f => Assert.True(f.TreeNode.Checked));
         }
 
         [Fact]
