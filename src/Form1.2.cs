@@ -38,9 +38,9 @@ namespace BradeFen
             {
                 MethodInvoker methodInvoker = null;
                 MarkupConverter.MarkupConverter1 markupConverter = new MarkupConverter.MarkupConverter1();
-                if (this.EPswn4OyLj.InvokeRequired)
+                if (this.previewBrowser.InvokeRequired)
                 {
-                    this.EPswn4OyLj.Invoke(
+                    this.previewBrowser.Invoke(
                         methodInvoker ?? (methodInvoker = new MethodInvoker(() => {
                             output = markupConverter.ConvertRtfToHtml(rtfString);
                         }))

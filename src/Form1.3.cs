@@ -23,9 +23,9 @@ namespace BradeFen
 		                message = selectedFolder.MessageList[index];
 		            if (message != null)
 		            {
-						qCewALAfOG.Text = header.szFrom;
-						R5wwp8qx0R.Text = header.szSubject;
-						H4ewksjV57.Text = header.szDate;
+						fromTextBox.Text = header.szFrom;
+						subjectTextBox.Text = header.szSubject;
+						dateTextBox.Text = header.szDate;
 
 		                string toText = "", ccText = "", bccText = "";
 		                try
@@ -43,10 +43,10 @@ namespace BradeFen
 		                catch
 		                {
 		                }
-						vOdwNXNjwg.Text = toText;
-						V4IwYAMl8f.Text = ccText;
+						toTextBox.Text = toText;
+						ccTextBox.Text = ccText;
 
-						Mg6w0lDMrF.Items.Clear();
+						attachmentListView.Items.Clear();
 		                if (message.Attachments.Count > 0)
 		                {
 		                    foreach (var attachment in message.Attachments)
@@ -58,7 +58,7 @@ namespace BradeFen
 		                            if (attachmentPath.Length <= tempFolder.Length || !attachmentPath.StartsWith(tempFolder, System.StringComparison.OrdinalIgnoreCase))
 		                                continue;
 		                            WriteMessageFile(attachmentPath, attachment.BinaryData);
-									Mg6w0lDMrF.Items.Add(attachment.FileName, attachmentIcons.AddFileIcon(attachmentPath));
+									attachmentListView.Items.Add(attachment.FileName, attachmentIcons.AddFileIcon(attachmentPath));
 		                        }
 		                        catch (System.Exception ex)
 		                        {
@@ -299,7 +299,7 @@ namespace BradeFen
 		                    {
 		                    }
 		                    if (pagePath != "" && System.IO.File.Exists(pagePath))
-		                        EPswn4OyLj.Url = new System.Uri(pagePath);
+		                        previewBrowser.Url = new System.Uri(pagePath);
 
 		                }
 		                else if (message.MessageClass.ToLower().Contains(XTpr2qXqDALAeIFfWL.JJFr62BHTv(15444)))
@@ -353,7 +353,7 @@ namespace BradeFen
 		                    {
 		                    }
 		                    if (pagePath != "" && System.IO.File.Exists(pagePath))
-		                        EPswn4OyLj.Url = new System.Uri(pagePath);
+		                        previewBrowser.Url = new System.Uri(pagePath);
 
 		                }
 		                else if (message.MessageClass.ToLower().Contains(XTpr2qXqDALAeIFfWL.JJFr62BHTv(2940)))
@@ -401,13 +401,13 @@ namespace BradeFen
 		                    {
 		                    }
 		                    if (pagePath != "" && System.IO.File.Exists(pagePath))
-		                        EPswn4OyLj.Url = new System.Uri(pagePath);
+		                        previewBrowser.Url = new System.Uri(pagePath);
 
 		                }
 		                else
 		                {
 		                    if (bodyPath != "" && System.IO.File.Exists(bodyPath))
-		                        EPswn4OyLj.Url = new System.Uri(bodyPath);
+		                        previewBrowser.Url = new System.Uri(bodyPath);
 		                }
 		            }
 		        }

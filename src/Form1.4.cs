@@ -208,9 +208,9 @@ namespace BradeFen
             string MyPath = "";
             currentWorker = thisobject as System.ComponentModel.BackgroundWorker;
             System.Threading.Thread.Sleep(500);
-            if (jLjwCh7Mro.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
-                jLjwCh7Mro.Invoke(new MethodInvoker(fZjwJ0XktF));
+                folderTreeView.Invoke(new MethodInvoker(fZjwJ0XktF));
             }
             else
             {
@@ -222,7 +222,7 @@ namespace BradeFen
                 {
                     alertForm.trailMessage1 = "";
                 }
-                jLjwCh7Mro.Enabled = false;
+                folderTreeView.Enabled = false;
             }
             try
             {
@@ -262,9 +262,9 @@ namespace BradeFen
                                         }
                                         try
                                         {
-                                            if (jLjwCh7Mro.InvokeRequired)
+                                            if (folderTreeView.InvokeRequired)
                                             {
-                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
                                             }
                                             else
                                             {
@@ -272,9 +272,9 @@ namespace BradeFen
                                             }
 
                                             System.Collections.Generic.IEnumerable<MessageInfo> messageInfoCollection = EnumFolder.GetContents();
-                                            if (jLjwCh7Mro.InvokeRequired)
+                                            if (folderTreeView.InvokeRequired)
                                             {
-                                                jLjwCh7Mro.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
                                             }
                                             else
                                             {
@@ -300,9 +300,9 @@ namespace BradeFen
                                                             MailMessage mail = msg.ToMailMessage(new MailConversionOptions());
                                                             MboxWriter.WriteMessage(mail);
                                                         }
-                                                        if (jLjwCh7Mro.InvokeRequired)
+                                                        if (folderTreeView.InvokeRequired)
                                                         {
-                                                            jLjwCh7Mro.Invoke(new MethodInvoker(delegate { alertForm.ProgressValue = i; }));
+                                                            folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.ProgressValue = i; }));
                                                         }
                                                         else
                                                         {
@@ -353,18 +353,18 @@ namespace BradeFen
                 tempfilecreator.Write("File Not Found !!!");
                 tempfilecreator.Close();
             }
-            if (jLjwCh7Mro.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
-                jLjwCh7Mro.Invoke(new MethodInvoker(delegate
+                folderTreeView.Invoke(new MethodInvoker(delegate
                 {
                     if (tempdestinationfile != "")
                     {
                         if (System.IO.File.Exists(tempdestinationfile))
                         {
-                            EPswn4OyLj.Url = (new System.Uri(tempdestinationfile));
+                            previewBrowser.Url = (new System.Uri(tempdestinationfile));
                         }
                     }
-                    jLjwCh7Mro.Enabled = true;
+                    folderTreeView.Enabled = true;
                 }));
             }
             else
@@ -373,16 +373,16 @@ namespace BradeFen
                 {
                     if (System.IO.File.Exists(tempdestinationfile))
                     {
-                        EPswn4OyLj.Url = (new System.Uri(tempdestinationfile));
+                        previewBrowser.Url = (new System.Uri(tempdestinationfile));
                     }
                 }
-                jLjwCh7Mro.Enabled = true;
+                folderTreeView.Enabled = true;
             }
         }
 
         private void ExportToPSTToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (jLjwCh7Mro.Nodes.Count == 0)
+            if (folderTreeView.Nodes.Count == 0)
             {
                 return;
             }

@@ -126,9 +126,9 @@ namespace BradeFen
                 String messagesStatus;
                 try
                 {
-                    if (jLjwCh7Mro.InvokeRequired)
+                    if (folderTreeView.InvokeRequired)
                     {
-                        jLjwCh7Mro.Invoke((MethodInvoker)(() => alertForm.ProgressStyle = ProgressBarStyle.Marquee));
+                        folderTreeView.Invoke((MethodInvoker)(() => alertForm.ProgressStyle = ProgressBarStyle.Marquee));
                     }
                     else
                     {
@@ -141,9 +141,9 @@ namespace BradeFen
                         //we don't lock the below list
                         foreach (clsFolderList clsFolder in this.folders)
                         {
-                            if (jLjwCh7Mro.InvokeRequired)
+                            if (folderTreeView.InvokeRequired)
                             {
-                                jLjwCh7Mro.Invoke((MethodInvoker)(() => alertForm.ProgressStyle = ProgressBarStyle.Marquee));
+                                folderTreeView.Invoke((MethodInvoker)(() => alertForm.ProgressStyle = ProgressBarStyle.Marquee));
                             }
                             else
                             {
@@ -161,9 +161,9 @@ namespace BradeFen
                                 exchangeFolder = createFolderFromPath(messagesStatus, folderInfo.ContainerClass);
                                 try
                                 {
-                                    if (V4IwYAMl8f.InvokeRequired)
+                                    if (ccTextBox.InvokeRequired)
                                     {
-                                        V4IwYAMl8f.Invoke((MethodInvoker)(() => alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait..."));
+                                        ccTextBox.Invoke((MethodInvoker)(() => alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait..."));
                                     }
                                     else
                                     {
@@ -172,9 +172,9 @@ namespace BradeFen
 
                                     Collection<MessageInfo> messageInfoCollection = folderInfo.GetContents();
 
-                                    if (V4IwYAMl8f.InvokeRequired)
+                                    if (ccTextBox.InvokeRequired)
                                     {
-                                        V4IwYAMl8f.Invoke((MethodInvoker)(() =>
+                                        ccTextBox.Invoke((MethodInvoker)(() =>
                                         {
                                             alertForm.ProgressStyle = ProgressBarStyle.Blocks;
                                             alertForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
@@ -211,9 +211,9 @@ namespace BradeFen
 
                                                 // Increment the counter var to maxvalue
                                                 i++;
-                                                if (V4IwYAMl8f.InvokeRequired)
+                                                if (ccTextBox.InvokeRequired)
                                                 {
-                                                    V4IwYAMl8f.Invoke((MethodInvoker)(() =>
+                                                    ccTextBox.Invoke((MethodInvoker)(() =>
                                                     {
                                                         alertForm.ProgressValue = i;
                                                         if (message.Subject != null)
@@ -254,21 +254,21 @@ namespace BradeFen
 
 
 
-                    if (jLjwCh7Mro.InvokeRequired)
+                    if (folderTreeView.InvokeRequired)
                     {
-                        jLjwCh7Mro.Invoke((MethodInvoker)(() =>
+                        folderTreeView.Invoke((MethodInvoker)(() =>
                         {
                             if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
-                                EPswn4OyLj.Url = new Uri(tempbodysavepath);
-                            jLjwCh7Mro.Enabled = true;
+                                previewBrowser.Url = new Uri(tempbodysavepath);
+                            folderTreeView.Enabled = true;
                         }));
 
                     }
                     else
                     {
                         if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
-                            EPswn4OyLj.Url = new Uri(tempbodysavepath);
-                        jLjwCh7Mro.Enabled = true;
+                            previewBrowser.Url = new Uri(tempbodysavepath);
+                        folderTreeView.Enabled = true;
 
                     }
                 }

@@ -653,7 +653,7 @@ namespace BradeFen
             else
                 alertForm.trailMessage1 = "";
 
-            jLjwCh7Mro.Enabled = false;
+            folderTreeView.Enabled = false;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void gRuwv7wLao(object i, FormClosedEventArgs o)
@@ -683,13 +683,13 @@ namespace BradeFen
             this.Cursor = Cursors.WaitCursor;
             alertForm.ProgressStyle = ProgressBarStyle.Blocks;
        
-            jLjwCh7Mro.Enabled = false;
+            folderTreeView.Enabled = false;
             
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void uciwtwuOCS()
         {
-            jLjwCh7Mro.Enabled = true; 
+            folderTreeView.Enabled = true; 
             this.Cursor = Cursors.Default;
             alertForm.ProgressStyle = ProgressBarStyle.Marquee;
         }

@@ -42,9 +42,9 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ExpandAndSelect()
             {
-                this.owner.jLjwCh7Mro.ExpandAll();
-                this.owner.yY9wEnPjgH.Text = "";
-                this.owner.jLjwCh7Mro.SelectedNode = this.Node;
+                this.owner.folderTreeView.ExpandAll();
+                this.owner.statusLabel.Text = "";
+                this.owner.folderTreeView.SelectedNode = this.Node;
             }
         }
 
@@ -56,7 +56,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void AddFileNode()
             {
-                this.fileScope.Node = this.fileScope.owner.jLjwCh7Mro.Nodes.Add(this.fileScope.filename, this.fileScope.filename, this.imageIndex, this.imageIndex);
+                this.fileScope.Node = this.fileScope.owner.folderTreeView.Nodes.Add(this.fileScope.filename, this.fileScope.filename, this.imageIndex, this.imageIndex);
             }
         }
 
@@ -123,7 +123,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void AddHeader()
             {
-                this.messagesScope.owner.EpIwbmb9eV.AddObject(this.tempheader);
+                this.messagesScope.owner.itemListView.AddObject(this.tempheader);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -176,9 +176,9 @@ namespace BradeFen
             {
                 if ((this.tempbodysavepath != "") && File.Exists(this.tempbodysavepath))
                 {
-                    this.owner.EPswn4OyLj.Url = new Uri(this.tempbodysavepath);
+                    this.owner.previewBrowser.Url = new Uri(this.tempbodysavepath);
                 }
-                this.owner.jLjwCh7Mro.Enabled = true;
+                this.owner.folderTreeView.Enabled = true;
             }
         }
 
@@ -287,9 +287,9 @@ namespace BradeFen
             {
                 if ((this.tempbodysavepath != "") && File.Exists(this.tempbodysavepath))
                 {
-                    this.owner.EPswn4OyLj.Url = new Uri(this.tempbodysavepath);
+                    this.owner.previewBrowser.Url = new Uri(this.tempbodysavepath);
                 }
-                this.owner.jLjwCh7Mro.Enabled = true;
+                this.owner.folderTreeView.Enabled = true;
             }
         }
 

@@ -62,10 +62,10 @@ namespace BradeFen
             if (dialog.ShowDialog() != DialogResult.OK)
                 return;
             pstFilePath = dialog.FileName;
-            jLjwCh7Mro.Nodes.Clear();
+            folderTreeView.Nodes.Clear();
             folders.Clear();
             Cursor = Cursors.WaitCursor;
-            jLjwCh7Mro.Enabled = false;
+            folderTreeView.Enabled = false;
             StartWorker(OnLoadPstDoWork, OnTreeLoadCompleted);
         }
 
@@ -78,7 +78,7 @@ namespace BradeFen
 
         private void OnItemSelected(object sender, EventArgs e)
         {
-            ShowMessagePreview(EpIwbmb9eV.SelectedObject as ExMailHeaderClass);
+            ShowMessagePreview(itemListView.SelectedObject as ExMailHeaderClass);
         }
 
         private void StartWorker(DoWorkEventHandler work, RunWorkerCompletedEventHandler completed)
@@ -95,8 +95,8 @@ namespace BradeFen
 
         private void OnUi(MethodInvoker action)
         {
-            if (jLjwCh7Mro.InvokeRequired)
-                jLjwCh7Mro.Invoke(action);
+            if (folderTreeView.InvokeRequired)
+                folderTreeView.Invoke(action);
             else
                 action();
         }
@@ -106,7 +106,7 @@ namespace BradeFen
         /// </summary>
         private void VtyK5UIvU(clsFolderList folderList)
         {
-            OnUi(EpIwbmb9eV.ClearObjects);
+            OnUi(itemListView.ClearObjects);
             mailHeaders.Clear();
             folderList.MessageList = new List<MapiMessage>();
             using (PersonalStorage personalStore = PersonalStorage.FromFile(pstFilePath))

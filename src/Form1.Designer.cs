@@ -11,15 +11,15 @@ namespace BradeFen
         private ToolStripMenuItem helpToolStripMenuItem, registerToolStripMenuItem, activateToolStripMenuItem, buyToolStripMenuItem;
         private ToolStripMenuItem helpTopicsToolStripMenuItem, checkforUpdatesToolStripMenuItem1, aboutToolStripMenuItem;
         private SplitContainer splitContainer1, splitContainer2;
-        private TreeView jLjwCh7Mro;
-        private ObjectListView EpIwbmb9eV;
-        private OLVColumn s9hwUx2COx, hHjwLGBxvo, W6fwFeDrZu, fromColumn, subjectColumn, dateColumn;
+        private TreeView folderTreeView;
+        private ObjectListView itemListView;
+        private OLVColumn itemTypeColumn, attachmentIconColumn, attachmentStatusColumn, fromColumn, subjectColumn, dateColumn;
         private Panel headerPanel, trialPanel;
-        private TextBox qCewALAfOG, R5wwp8qx0R, H4ewksjV57, vOdwNXNjwg, V4IwYAMl8f;
-        private ListView Mg6w0lDMrF;
-        private WebBrowser EPswn4OyLj;
+        private TextBox fromTextBox, subjectTextBox, dateTextBox, toTextBox, ccTextBox;
+        private ListView attachmentListView;
+        private WebBrowser previewBrowser;
         private StatusStrip statusStrip1;
-        private ToolStripStatusLabel yY9wEnPjgH;
+        private ToolStripStatusLabel statusLabel;
         private Label DkUw1LrEL3;
         private LinkLabel FdqwKDK9T2, mZCwjoM5GZ, O7ewTakImm, ExitLinkLabel;
 
@@ -45,37 +45,37 @@ namespace BradeFen
             foreach (string key in new[] { "lstEmails_AttachColumnHeader", "Note_16x16", "Mail_16x16", "Calendar_16x16", "Person_16x16", "Descending_16x16", "NonMail_16x16" })
                 this.itemImageList.Images.Add(key, new Bitmap(16, 16));
 
-            this.jLjwCh7Mro = new TreeView { Dock = DockStyle.Fill, CheckBoxes = true, ImageList = this.folderImageList, HideSelection = false };
-            this.jLjwCh7Mro.AfterSelect += this.OnFolderSelected;
+            this.folderTreeView = new TreeView { Dock = DockStyle.Fill, CheckBoxes = true, ImageList = this.folderImageList, HideSelection = false };
+            this.folderTreeView.AfterSelect += this.OnFolderSelected;
 
-            this.s9hwUx2COx = new OLVColumn { Text = "", Width = 26 };
-            this.hHjwLGBxvo = new OLVColumn { Text = "", Width = 26 };
-            this.W6fwFeDrZu = new OLVColumn { Text = "", Width = 40, AspectName = "szATTSTAT" };
+            this.itemTypeColumn = new OLVColumn { Text = "", Width = 26 };
+            this.attachmentIconColumn = new OLVColumn { Text = "", Width = 26 };
+            this.attachmentStatusColumn = new OLVColumn { Text = "", Width = 40, AspectName = "szATTSTAT" };
             this.fromColumn = new OLVColumn { Text = "From", Width = 160, AspectName = "szFrom" };
             this.subjectColumn = new OLVColumn { Text = "Subject", Width = 260, AspectName = "szSubject" };
             this.dateColumn = new OLVColumn { Text = "Date", Width = 140, AspectName = "szDate" };
-            this.EpIwbmb9eV = new ObjectListView { Dock = DockStyle.Fill, SmallImageList = this.itemImageList, HideSelection = false };
-            this.EpIwbmb9eV.Columns.AddRange(new ColumnHeader[] { this.s9hwUx2COx, this.hHjwLGBxvo, this.W6fwFeDrZu, this.fromColumn, this.subjectColumn, this.dateColumn });
-            this.EpIwbmb9eV.SelectedIndexChanged += this.OnItemSelected;
+            this.itemListView = new ObjectListView { Dock = DockStyle.Fill, SmallImageList = this.itemImageList, HideSelection = false };
+            this.itemListView.Columns.AddRange(new ColumnHeader[] { this.itemTypeColumn, this.attachmentIconColumn, this.attachmentStatusColumn, this.fromColumn, this.subjectColumn, this.dateColumn });
+            this.itemListView.SelectedIndexChanged += this.OnItemSelected;
 
             this.headerPanel = new Panel { Size = new Size(680, 128), Dock = DockStyle.Top };
             this.headerPanel.Paint += this.bs3s7Xa8Q;
-            this.qCewALAfOG = AddHeaderField("From", 0);
-            this.R5wwp8qx0R = AddHeaderField("Subject", 1);
-            this.H4ewksjV57 = AddHeaderField("Date", 2);
-            this.vOdwNXNjwg = AddHeaderField("To", 3);
-            this.V4IwYAMl8f = AddHeaderField("CC", 4);
-            this.Mg6w0lDMrF = new ListView { Dock = DockStyle.Top, Height = 48, View = View.List, SmallImageList = new ImageList() };
-            this.attachmentIcons = new FileIconList(this.Mg6w0lDMrF.SmallImageList);
-            this.EPswn4OyLj = new WebBrowser { Dock = DockStyle.Fill };
+            this.fromTextBox = AddHeaderField("From", 0);
+            this.subjectTextBox = AddHeaderField("Subject", 1);
+            this.dateTextBox = AddHeaderField("Date", 2);
+            this.toTextBox = AddHeaderField("To", 3);
+            this.ccTextBox = AddHeaderField("CC", 4);
+            this.attachmentListView = new ListView { Dock = DockStyle.Top, Height = 48, View = View.List, SmallImageList = new ImageList() };
+            this.attachmentIcons = new FileIconList(this.attachmentListView.SmallImageList);
+            this.previewBrowser = new WebBrowser { Dock = DockStyle.Fill };
 
             this.splitContainer2 = new SplitContainer { Size = new Size(750, 600), Orientation = Orientation.Horizontal, SplitterDistance = 220, Dock = DockStyle.Fill };
-            this.splitContainer2.Panel1.Controls.Add(this.EpIwbmb9eV);
-            this.splitContainer2.Panel2.Controls.Add(this.EPswn4OyLj);
-            this.splitContainer2.Panel2.Controls.Add(this.Mg6w0lDMrF);
+            this.splitContainer2.Panel1.Controls.Add(this.itemListView);
+            this.splitContainer2.Panel2.Controls.Add(this.previewBrowser);
+            this.splitContainer2.Panel2.Controls.Add(this.attachmentListView);
             this.splitContainer2.Panel2.Controls.Add(this.headerPanel);
             this.splitContainer1 = new SplitContainer { Size = new Size(1000, 600), SplitterDistance = 240, FixedPanel = FixedPanel.Panel1, Dock = DockStyle.Fill };
-            this.splitContainer1.Panel1.Controls.Add(this.jLjwCh7Mro);
+            this.splitContainer1.Panel1.Controls.Add(this.folderTreeView);
             this.splitContainer1.Panel2.Controls.Add(this.splitContainer2);
             this.splitContainer1.SplitterMoved += this.pc2hVnXCR;
 
@@ -88,9 +88,9 @@ namespace BradeFen
             this.trialPanel = new Panel { Dock = DockStyle.Bottom, Height = 30 };
             this.trialPanel.Controls.AddRange(new Control[] { this.DkUw1LrEL3, this.FdqwKDK9T2, this.mZCwjoM5GZ, this.O7ewTakImm, this.ExitLinkLabel });
 
-            this.yY9wEnPjgH = new ToolStripStatusLabel();
+            this.statusLabel = new ToolStripStatusLabel();
             this.statusStrip1 = new StatusStrip();
-            this.statusStrip1.Items.Add(this.yY9wEnPjgH);
+            this.statusStrip1.Items.Add(this.statusLabel);
 
             this.ClientSize = new Size(1000, 650);
             this.Controls.Add(this.splitContainer1);

@@ -67,10 +67,10 @@ namespace BradeFen
         /// </summary>
         private void AddImages()
         {
-            this.W6fwFeDrZu.ImageKey = @"lstEmails_AttachColumnHeader";
-            this.s9hwUx2COx.ImageKey = @"Note_16x16";
-            this.hHjwLGBxvo.ImageGetter = new ImageGetterDelegate(this.GetAttachmentImage);
-            this.s9hwUx2COx.ImageGetter = new ImageGetterDelegate(this.GetItemTypeImage);
+            this.attachmentStatusColumn.ImageKey = @"lstEmails_AttachColumnHeader";
+            this.itemTypeColumn.ImageKey = @"Note_16x16";
+            this.attachmentIconColumn.ImageGetter = new ImageGetterDelegate(this.GetAttachmentImage);
+            this.itemTypeColumn.ImageGetter = new ImageGetterDelegate(this.GetItemTypeImage);
 
         }
 
@@ -178,7 +178,7 @@ namespace BradeFen
             {
                 Enabled = true;
                 Cursor = Cursors.Default;
-                this.EpIwbmb9eV.Enabled = true;
+                this.itemListView.Enabled = true;
 
 
                 alertForm.Close();
@@ -199,7 +199,7 @@ namespace BradeFen
             try
             {
                 Cursor = Cursors.Default;
-                this.jLjwCh7Mro.Enabled = true;
+                this.folderTreeView.Enabled = true;
                 alertForm.Close();
             }
             catch (Exception ex)
@@ -276,10 +276,10 @@ namespace BradeFen
             BuildFolderTree(pstFilePath);
 
 
-            if (jLjwCh7Mro.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
 
-                jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                folderTreeView.Invoke((MethodInvoker)delegate
                 {
                     this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
 
@@ -491,9 +491,9 @@ namespace BradeFen
                         TreeNode tn = null;
                         int countmessage = folderinfo2.ContentCount;
 
-                        if (jLjwCh7Mro.InvokeRequired)
+                        if (folderTreeView.InvokeRequired)
                         {
-                            jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                            folderTreeView.Invoke((MethodInvoker)delegate
                             {
                                 imagelnt = GetFolderImageIndex(folderinfo2.DisplayName, folderinfo2.ContainerClass);
                                 tn = ParentNode.Nodes.Add(folderinfo2.DisplayName, folderinfo2.DisplayName, imagelnt, imagelnt);
@@ -541,17 +541,17 @@ namespace BradeFen
             if (File.Exists(pstree))
             {
                 int imagelnt = 0;
-                if (jLjwCh7Mro.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                    folderTreeView.Invoke((MethodInvoker)delegate
                     {
-                        psNode = jLjwCh7Mro.Nodes.Add(pstree, pstree, imagelnt, imagelnt);
+                        psNode = folderTreeView.Nodes.Add(pstree, pstree, imagelnt, imagelnt);
                     }
                         );
                 }
                 else
                 {
-                    psNode = jLjwCh7Mro.Nodes.Add(pstree, pstree, imagelnt, imagelnt);
+                    psNode = folderTreeView.Nodes.Add(pstree, pstree, imagelnt, imagelnt);
                 }
 
                 try
@@ -567,9 +567,9 @@ namespace BradeFen
                                 TreeNode tn = null;
                                 int countmessage = folderinfo2.ContentCount;
 
-                                if (jLjwCh7Mro.InvokeRequired)
+                                if (folderTreeView.InvokeRequired)
                                 {
-                                    jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                                    folderTreeView.Invoke((MethodInvoker)delegate
                                     {
                                         imagelnt = GetFolderImageIndex(folderinfo2.DisplayName, folderinfo2.ContainerClass);
                                         tn = psNode.Nodes.Add(folderinfo2.DisplayName, folderinfo2.DisplayName, imagelnt, imagelnt);
@@ -618,22 +618,22 @@ namespace BradeFen
                 }
             }
 
-            if (jLjwCh7Mro.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
 
-                jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                folderTreeView.Invoke((MethodInvoker)delegate
                 {
-                    jLjwCh7Mro.ExpandAll();
-                    this.yY9wEnPjgH.Text = "";
-                    jLjwCh7Mro.SelectedNode = psNode;
+                    folderTreeView.ExpandAll();
+                    this.statusLabel.Text = "";
+                    folderTreeView.SelectedNode = psNode;
 
                 }
                     );
                 return;
             }
-            jLjwCh7Mro.ExpandAll();
-            this.yY9wEnPjgH.Text = "";
-            jLjwCh7Mro.SelectedNode = psNode;
+            folderTreeView.ExpandAll();
+            this.statusLabel.Text = "";
+            folderTreeView.SelectedNode = psNode;
         }
 
         /// <summary>
@@ -647,13 +647,13 @@ namespace BradeFen
             this.currentWorker = worker;
             System.Threading.Thread.Sleep(500);
 
-            if (jLjwCh7Mro.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
 
-                jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                folderTreeView.Invoke((MethodInvoker)delegate
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    this.jLjwCh7Mro.Enabled = false;
+                    this.folderTreeView.Enabled = false;
                     this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
                 }
                     );
@@ -661,26 +661,26 @@ namespace BradeFen
             else
             {
                 this.Cursor = Cursors.WaitCursor;
-                this.jLjwCh7Mro.Enabled = false;
+                this.folderTreeView.Enabled = false;
                 this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
             }
 
             VtyK5UIvU(selectedFolder);
 
 
-            if (jLjwCh7Mro.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
 
-                jLjwCh7Mro.Invoke((MethodInvoker)delegate
+                folderTreeView.Invoke((MethodInvoker)delegate
                 {
-                    jLjwCh7Mro.Enabled = true;
+                    folderTreeView.Enabled = true;
                     this.Cursor = Cursors.Default;
                     this.alertForm.ProgressStyle = ProgressBarStyle.Marquee;
                 }
                     );
                 return;
             }
-            this.jLjwCh7Mro.Enabled = true;
+            this.folderTreeView.Enabled = true;
             this.Cursor = Cursors.Default;
             this.alertForm.ProgressStyle = ProgressBarStyle.Marquee;
 

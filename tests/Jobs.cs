@@ -110,14 +110,14 @@ namespace BradeFen.Tests
             if (failing)
                 CloseMessageBox();
             WaitFor(() => Get<AlertForm>(form, "alertForm").IsDisposed);
-            return Get<TreeView>(form, "jLjwCh7Mro");
+            return Get<TreeView>(form, "folderTreeView");
         }
 
         ObjectListView Browse(TreeView tree, string name)
         {
             tree.SelectedNode = tree.Nodes[0].Nodes.Find(name, true)[0];
             WaitFor(() => Get<AlertForm>(form, "alertForm").IsDisposed && tree.Enabled);
-            return Get<ObjectListView>(form, "EpIwbmb9eV");
+            return Get<ObjectListView>(form, "itemListView");
         }
 
         void Export(string mode, bool merge = false, string server = "", bool cancel = false, string outName = "out")
@@ -208,19 +208,19 @@ namespace BradeFen.Tests
             var list = Browse(Open(MakeStore()), "Inbox");
             list.Items[0].Selected = true;
             Application.DoEvents();
-            Assert.Equal("Alice", Get<TextBox>(form, "qCewALAfOG").Text);
-            Assert.Equal("Report", Get<TextBox>(form, "R5wwp8qx0R").Text);
-            Assert.Contains("bob@example.com", Get<TextBox>(form, "vOdwNXNjwg").Text);
-            Assert.Contains("carol@example.com", Get<TextBox>(form, "V4IwYAMl8f").Text);
-            Assert.DoesNotContain("bob@", Get<TextBox>(form, "V4IwYAMl8f").Text);
-            Assert.Equal("report.txt", Get<ListView>(form, "Mg6w0lDMrF").Items[0].Text);
+            Assert.Equal("Alice", Get<TextBox>(form, "fromTextBox").Text);
+            Assert.Equal("Report", Get<TextBox>(form, "subjectTextBox").Text);
+            Assert.Contains("bob@example.com", Get<TextBox>(form, "toTextBox").Text);
+            Assert.Contains("carol@example.com", Get<TextBox>(form, "ccTextBox").Text);
+            Assert.DoesNotContain("bob@", Get<TextBox>(form, "ccTextBox").Text);
+            Assert.Equal("report.txt", Get<ListView>(form, "attachmentListView").Items[0].Text);
             Assert.Equal("ABC", File.ReadAllText(Path.Combine(Path.GetTempPath(), "report.txt")));
             Assert.Equal("Body of Report", File.ReadAllText(Path.GetTempPath() + "11524"));
 
             list.Items[1].Selected = true;
             Application.DoEvents();
-            Assert.Equal("Rich", Get<TextBox>(form, "R5wwp8qx0R").Text);
-            Assert.Empty(Get<ListView>(form, "Mg6w0lDMrF").Items);
+            Assert.Equal("Rich", Get<TextBox>(form, "subjectTextBox").Text);
+            Assert.Empty(Get<ListView>(form, "attachmentListView").Items);
             string html = File.ReadAllText(Path.GetTempPath() + "11502");
             Assert.Contains("<strong>bold</strong>", html);
         }
