@@ -42,7 +42,7 @@ namespace AutoUpdater
             Text = "About";
         }
 
-        public void DCKJuLhc2A(Paravit.Product pd)
+        public void SetProduct(Paravit.Product pd)
         {
             this.pd = pd;
             Text = "About " + pd.pd_title;
@@ -51,12 +51,12 @@ namespace AutoUpdater
             lblCopyright.Text = pd.copyright;
         }
 
-        public void CCSJ08t3ha(Paravit.Lisense lic)
+        public void SetLicenseInfo(Paravit.Lisense lic)
         {
             this.lic = lic;
         }
 
-        public void dWpJU6BTrG(string mode)
+        public void SetLicenseMode(string mode)
         {
             lblMode.Text = "Licence: " + mode;
         }

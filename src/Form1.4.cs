@@ -27,7 +27,7 @@ namespace BradeFen
 
         private void AddPSTFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            t6fZRXYKs(null, null);
+            OpenPstFile(null, null);
         }
 
         private void CreatePSTFile(string strPSTFilePath, string CreateDisplayName)
@@ -161,7 +161,7 @@ namespace BradeFen
             return root.RetrieveFullPath();
         }
 
-        private string CreateChildFolder1(string ParentFolder)
+        private string SelectTargetFolder(string ParentFolder)
         {
             try
             {
@@ -202,7 +202,7 @@ namespace BradeFen
             return targetFolder.RetrieveFullPath();
         }
 
-        private void DoBackup123(object thisobject, DoWorkEventArgs e)
+        private void ExportToMbox(object thisobject, DoWorkEventArgs e)
         {
             MboxrdStorageWriter MboxWriter = null;
             string MyPath = "";
@@ -246,7 +246,7 @@ namespace BradeFen
                                     string tempfoldertosave;
                                     string folderName;
                                     EnumFolder = personalStore.GetFolderById(subFolderPath.folderInfo.EntryId);
-                                    tempfoldertosave = destinationPath + "\\" + jkCqV1ln2((EnumFolder.RetrieveFullPath()).ToString());
+                                    tempfoldertosave = destinationPath + "\\" + GetRelativeFolderPath((EnumFolder.RetrieveFullPath()).ToString());
                                     tempfoldertosave = destinationPath + tempfoldertosave.Substring(destinationPath.Length).Replace(".", "_");
                                     if (mergeAllItems == false)
                                         Directory.CreateDirectory(tempfoldertosave);
@@ -399,10 +399,10 @@ namespace BradeFen
         {
             AutoUpdater.Form1 FrmCheckUpdate = new AutoUpdater.Form1();
             FrmCheckUpdate.StartPosition = FormStartPosition.CenterParent;
-            FrmCheckUpdate.DCKJuLhc2A(En2ciM83iC);
-            FrmCheckUpdate.CCSJ08t3ha(fGHc7hjtCr);
-            FrmCheckUpdate.dWpJU6BTrG(yFDc6BNgcx);
-            FrmCheckUpdate.FormClosed += gRuwv7wLao;
+            FrmCheckUpdate.SetProduct(En2ciM83iC);
+            FrmCheckUpdate.SetLicenseInfo(fGHc7hjtCr);
+            FrmCheckUpdate.SetLicenseMode(yFDc6BNgcx);
+            FrmCheckUpdate.FormClosed += OnCheckUpdateClosed;
             FrmCheckUpdate.ShowDialog();
         }
 
@@ -410,10 +410,10 @@ namespace BradeFen
         {
             AutoUpdater.Form1 FrmCheckUpdate = new AutoUpdater.Form1();
             FrmCheckUpdate.StartPosition = FormStartPosition.CenterParent;
-            FrmCheckUpdate.DCKJuLhc2A(En2ciM83iC);
-            FrmCheckUpdate.CCSJ08t3ha(fGHc7hjtCr);
-            FrmCheckUpdate.dWpJU6BTrG(yFDc6BNgcx);
-            FrmCheckUpdate.FormClosed += FTEwSAphXq;
+            FrmCheckUpdate.SetProduct(En2ciM83iC);
+            FrmCheckUpdate.SetLicenseInfo(fGHc7hjtCr);
+            FrmCheckUpdate.SetLicenseMode(yFDc6BNgcx);
+            FrmCheckUpdate.FormClosed += OnAboutClosed;
             FrmCheckUpdate.ShowDialog();
         }
     }

@@ -19,41 +19,41 @@ namespace BradeFen
     public partial class Form1 : Form
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Lsggx3cao(object i, EventArgs o)
+        private void OnBuyClick(object sender, EventArgs e)
         {
             System.Diagnostics.Process.Start(En2ciM83iC.pd_buyurl);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void MbE1xR30T(object i, EventArgs o)
+        private void OnBuyLinkClick(object sender, EventArgs e)
         {
             System.Diagnostics.Process.Start(En2ciM83iC.pd_buyurl);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void kTpjbNdS4(object i, EventArgs o)
+        private void OnHelpClick(object sender, EventArgs e)
         {
             System.Diagnostics.Process.Start(En2ciM83iC.pd_helpurl);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void h18Vxwg3T(object i, EventArgs o)
+        private void OnActivateClick(object sender, EventArgs e)
         {
-            w9kElLIiL();
+            ShowActivationForm();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void pc2hVnXCR(object i, SplitterEventArgs o)
-        {
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void bs3s7Xa8Q(object i, PaintEventArgs o)
+        private void OnSplitterMoved(object sender, SplitterEventArgs e)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SetContactMBX(FolderId i, MapiMessage o)
+        private void OnHeaderPaint(object sender, PaintEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetContactMBX(FolderId folderId, MapiMessage message)
         {
             try
             {
@@ -67,7 +67,7 @@ namespace BradeFen
                 Microsoft.Exchange.WebServices.Data.EmailAddress Email1 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
                 Microsoft.Exchange.WebServices.Data.EmailAddress Email2 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
                 Microsoft.Exchange.WebServices.Data.EmailAddress Email3 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
-                oldcontact = (MapiContact)o.ToMapiMessageItem();
+                oldcontact = (MapiContact)message.ToMapiMessageItem();
 
                 string displayname = oldcontact.NameInfo.DisplayName;
                 if ((!string.IsNullOrEmpty(displayname)))
@@ -420,7 +420,7 @@ namespace BradeFen
                 }catch{}
                 try
                 {
-                newcontact.Save(i);
+                newcontact.Save(folderId);
                 }
                 catch (Exception ex)
                 {
@@ -436,7 +436,7 @@ namespace BradeFen
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SetAppointmentMBX(FolderId i, MapiMessage o)
+        private void SetAppointmentMBX(FolderId folderId, MapiMessage message)
         {
             try
             {
@@ -446,7 +446,7 @@ namespace BradeFen
                 try
                 {
 
-                    mapiMsgBase = (MapiCalendar)o.ToMapiMessageItem();
+                    mapiMsgBase = (MapiCalendar)message.ToMapiMessageItem();
 
 
                     newAppointment.Body = mapiMsgBase.Body;
@@ -471,7 +471,7 @@ namespace BradeFen
                 try
                 {
 
-                    newAppointment.Save(i);
+                    newAppointment.Save(folderId);
 
 
                 }
@@ -487,7 +487,7 @@ namespace BradeFen
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void setNotes(FolderId i, MapiMessage o)
+        private void setNotes(FolderId folderId, MapiMessage message)
         {
             try
             {
@@ -498,17 +498,17 @@ namespace BradeFen
 
                 try
                 {
-                    newMessage.Body = new Microsoft.Exchange.WebServices.Data.MessageBody(Microsoft.Exchange.WebServices.Data.BodyType.Text, o.Body);
+                    newMessage.Body = new Microsoft.Exchange.WebServices.Data.MessageBody(Microsoft.Exchange.WebServices.Data.BodyType.Text, message.Body);
                     newMessage.ItemClass = MarkupConverter.MarkupConverter.CheckConvert(4110);
 
-                    newMessage.Subject = o.Subject;
+                    newMessage.Subject = message.Subject;
 
                 }
                 catch { }
                 try
                 {
 
-                    newMessage.Save(i);
+                    newMessage.Save(folderId);
 
 
                 }
@@ -525,14 +525,14 @@ namespace BradeFen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SetTaskMBX(FolderId i, MapiMessage o)
+        private void SetTaskMBX(FolderId folderId, MapiMessage message)
         {
             try
             {
                 Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
 
                 Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
-                mapiTask = (MapiTask)o.ToMapiMessageItem();
+                mapiTask = (MapiTask)message.ToMapiMessageItem();
                 try
                 {
                     newTask.Body = mapiTask.Body;
@@ -557,7 +557,7 @@ namespace BradeFen
                 try
                 {
 
-                    newTask.Save(i);
+                    newTask.Save(folderId);
 
 
                 }
@@ -573,14 +573,14 @@ namespace BradeFen
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void TeyO1mkpA(FolderId i, MapiMessage o)
+        private void TeyO1mkpA(FolderId folderId, MapiMessage message)
         {
             try
             {
                 Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
 
                 Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
-                mapiTask = (MapiTask)o.ToMapiMessageItem();
+                mapiTask = (MapiTask)message.ToMapiMessageItem();
                 try
                 {
                     newTask.Body = mapiTask.Body;
@@ -605,7 +605,7 @@ namespace BradeFen
                 try
                 {
 
-                    newTask.Save(i);
+                    newTask.Save(folderId);
 
 
                 }
@@ -656,12 +656,12 @@ namespace BradeFen
             folderTreeView.Enabled = false;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void gRuwv7wLao(object i, FormClosedEventArgs o)
+        private static void OnCheckUpdateClosed(object sender, FormClosedEventArgs e)
         {
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void FTEwSAphXq(object i, FormClosedEventArgs o)
+        private static void OnAboutClosed(object sender, FormClosedEventArgs e)
         {
 
         }
@@ -678,7 +678,7 @@ namespace BradeFen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void tJVz8PdTq()
+        private void ShowWorking()
         {
             this.Cursor = Cursors.WaitCursor;
             alertForm.ProgressStyle = ProgressBarStyle.Blocks;
@@ -687,7 +687,7 @@ namespace BradeFen
             
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void uciwtwuOCS()
+        private void ShowIdle()
         {
             folderTreeView.Enabled = true; 
             this.Cursor = Cursors.Default;
@@ -695,7 +695,7 @@ namespace BradeFen
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void NJ0moqiJ5()
+        private void SetBlocksProgressStyle()
         {
             alertForm.ProgressStyle = ProgressBarStyle.Blocks;
         }

@@ -142,7 +142,7 @@ namespace BradeFen
             public ActivationForm actFrm;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void OnActivationClosed(object i, FormClosedEventArgs arg)
+            public void OnActivationClosed(object sender, FormClosedEventArgs e)
             {
                 this.actFrm = null;
             }
@@ -239,7 +239,7 @@ namespace BradeFen
             public Form1 owner;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void OnExportOptionClosed(object i, FormClosedEventArgs arg)
+            public void OnExportOptionClosed(object sender, FormClosedEventArgs e)
             {
                 if ((this.frm != null) && !this.frm.CancelProcess)
                 {

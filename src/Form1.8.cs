@@ -44,7 +44,7 @@ namespace BradeFen
             return fGHc7hjtCr.IsActivated(En2ciM83iC);
         }
 
-        private void w9kElLIiL()
+        private void ShowActivationForm()
         {
             ActivationScope scope = new ActivationScope { actFrm = new ActivationForm() };
             scope.actFrm.pd = En2ciM83iC;
@@ -56,7 +56,7 @@ namespace BradeFen
         /// <summary>
         /// PST 파일 열기
         /// </summary>
-        private void t6fZRXYKs(object sender, EventArgs e)
+        private void OpenPstFile(object sender, EventArgs e)
         {
             OpenFileDialog dialog = new OpenFileDialog { Filter = "Outlook Data File (*.pst)|*.pst" };
             if (dialog.ShowDialog() != DialogResult.OK)
@@ -104,7 +104,7 @@ namespace BradeFen
         /// <summary>
         /// 선택한 폴더의 항목을 리스트 뷰에 표시
         /// </summary>
-        private void VtyK5UIvU(clsFolderList folderList)
+        private void ListFolderItems(clsFolderList folderList)
         {
             OnUi(itemListView.ClearObjects);
             mailHeaders.Clear();
@@ -146,7 +146,7 @@ namespace BradeFen
         /// <summary>
         /// PST 안의 폴더 경로 → 저장 폴더 아래의 상대 경로
         /// </summary>
-        private string jkCqV1ln2(string folderPath)
+        private string GetRelativeFolderPath(string folderPath)
         {
             return folderPath.Replace("ROOT_FOLDER" + Path.DirectorySeparatorChar, "");
         }
@@ -157,7 +157,7 @@ namespace BradeFen
         private void ExecuteProcessPST(object sender, DoWorkEventArgs e)
         {
             if (exportMode == "export")
-                DoBackup123(sender, e);
+                ExportToMbox(sender, e);
             else if (exportMode == "pst")
                 ExportToNewPst(sender, e);
             else
@@ -182,9 +182,9 @@ namespace BradeFen
                         if (!folder.TreeNode.Checked)
                             continue;
                         ExportPreviewFolderScope folderScope = new ExportPreviewFolderScope { previewScope = previewScope, folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId) };
-                        string folderPath = jkCqV1ln2(folderScope.folderInfo.RetrieveFullPath());
+                        string folderPath = GetRelativeFolderPath(folderScope.folderInfo.RetrieveFullPath());
                         CreateChildFolder(folderPath, folderScope.folderInfo.ContainerClass);
-                        CreateChildFolder1(folderPath);
+                        SelectTargetFolder(folderPath);
                         OnUi(folderScope.ShowPreparing);
                         ExportPreviewMessagesScope messagesScope = new ExportPreviewMessagesScope { folderScope = folderScope, previewScope = previewScope, messageInfoCollection = folderScope.folderInfo.GetContents() };
                         OnUi(messagesScope.PrepareProgress);

@@ -31,9 +31,9 @@ namespace BradeFen
             this.QuitToolStripMenuItem = new ToolStripMenuItem("Quit", null, this.QuitToolStripMenuItem_Click);
             this.fileToolStripMenuItem = new ToolStripMenuItem("File", null, this.AddPSTFileToolStripMenuItem, this.ExportToPSTToolStripMenuItem, this.QuitToolStripMenuItem);
             this.registerToolStripMenuItem = new ToolStripMenuItem("Register", null, this.OnRegisterClick);
-            this.activateToolStripMenuItem = new ToolStripMenuItem("Activate", null, this.h18Vxwg3T);
-            this.buyToolStripMenuItem = new ToolStripMenuItem("Buy Now", null, this.Lsggx3cao);
-            this.helpTopicsToolStripMenuItem = new ToolStripMenuItem("Help", null, this.kTpjbNdS4);
+            this.activateToolStripMenuItem = new ToolStripMenuItem("Activate", null, this.OnActivateClick);
+            this.buyToolStripMenuItem = new ToolStripMenuItem("Buy Now", null, this.OnBuyClick);
+            this.helpTopicsToolStripMenuItem = new ToolStripMenuItem("Help", null, this.OnHelpClick);
             this.checkforUpdatesToolStripMenuItem1 = new ToolStripMenuItem("Check for Updates", null, this.checkforUpdatesToolStripMenuItem1_Click);
             this.aboutToolStripMenuItem = new ToolStripMenuItem("About", null, this.aboutToolStripMenuItem_Click);
             this.helpToolStripMenuItem = new ToolStripMenuItem("Help", null, this.registerToolStripMenuItem, this.activateToolStripMenuItem, this.buyToolStripMenuItem,
@@ -59,7 +59,7 @@ namespace BradeFen
             this.itemListView.SelectedIndexChanged += this.OnItemSelected;
 
             this.headerPanel = new Panel { Size = new Size(680, 128), Dock = DockStyle.Top };
-            this.headerPanel.Paint += this.bs3s7Xa8Q;
+            this.headerPanel.Paint += this.OnHeaderPaint;
             this.fromTextBox = AddHeaderField("From", 0);
             this.subjectTextBox = AddHeaderField("Subject", 1);
             this.dateTextBox = AddHeaderField("Date", 2);
@@ -77,12 +77,12 @@ namespace BradeFen
             this.splitContainer1 = new SplitContainer { Size = new Size(1000, 600), SplitterDistance = 240, FixedPanel = FixedPanel.Panel1, Dock = DockStyle.Fill };
             this.splitContainer1.Panel1.Controls.Add(this.folderTreeView);
             this.splitContainer1.Panel2.Controls.Add(this.splitContainer2);
-            this.splitContainer1.SplitterMoved += this.pc2hVnXCR;
+            this.splitContainer1.SplitterMoved += this.OnSplitterMoved;
 
             this.DkUw1LrEL3 = new Label { Text = "Trial version: 30 items a folder.", AutoSize = true, Location = new Point(8, 8), Visible = false };
-            this.FdqwKDK9T2 = NewLink("Buy Now", 230, this.MbE1xR30T);
+            this.FdqwKDK9T2 = NewLink("Buy Now", 230, this.OnBuyLinkClick);
             this.mZCwjoM5GZ = NewLink("Register", 310, this.OnRegisterClick);
-            this.O7ewTakImm = NewLink("Activate", 390, this.h18Vxwg3T);
+            this.O7ewTakImm = NewLink("Activate", 390, this.OnActivateClick);
             this.ExitLinkLabel = NewLink("Exit", 470, this.ExitLinkLabel_LinkClicked);
             this.FdqwKDK9T2.Visible = this.mZCwjoM5GZ.Visible = this.O7ewTakImm.Visible = false;
             this.trialPanel = new Panel { Dock = DockStyle.Bottom, Height = 30 };

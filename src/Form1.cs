@@ -665,7 +665,7 @@ namespace BradeFen
                 this.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
             }
 
-            VtyK5UIvU(selectedFolder);
+            ListFolderItems(selectedFolder);
 
 
             if (folderTreeView.InvokeRequired)

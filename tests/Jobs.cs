@@ -318,8 +318,8 @@ namespace BradeFen.Tests
         public void FolderPathUnderDestinationDropsTheRoot()
         {
             char s = Path.DirectorySeparatorChar;
-            Assert.Equal("Inbox", Call(form, "jkCqV1ln2", "ROOT_FOLDER" + s + "Inbox"));
-            Assert.Equal("Inbox" + s + "Archive", Call(form, "jkCqV1ln2", "ROOT_FOLDER" + s + "Inbox" + s + "Archive"));
+            Assert.Equal("Inbox", Call(form, "GetRelativeFolderPath", "ROOT_FOLDER" + s + "Inbox"));
+            Assert.Equal("Inbox" + s + "Archive", Call(form, "GetRelativeFolderPath", "ROOT_FOLDER" + s + "Inbox" + s + "Archive"));
         }
 
         [Fact]
@@ -348,7 +348,7 @@ namespace BradeFen.Tests
             File.WriteAllText(newer, "1.80");
             File.WriteAllText(same, "1.76");
             var about = new AutoUpdater.Form1();
-            about.DCKJuLhc2A(Get<Paravit.Product>(form, "En2ciM83iC"));
+            about.SetProduct(Get<Paravit.Product>(form, "En2ciM83iC"));
             Assert.Contains("newer version 1.80", about.CheckUpdate(newer));
             Assert.Contains("latest", about.CheckUpdate(same));
             Assert.Contains("Could not check", about.CheckUpdate(Path.Combine(dir, "missing.txt")));
