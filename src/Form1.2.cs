@@ -12,13 +12,13 @@ namespace BradeFen
     public partial class Form1 : Form
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool WriteMessageFile(string ListedRecipients, byte[] messageStream)
+        private bool WriteMessageFile(string filePath, byte[] messageBytes)
         {
             try
             {
-                using (FileStream outfile = new FileStream(ListedRecipients, FileMode.Create, FileAccess.Write))
+                using (FileStream outfile = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                 {
-                    outfile.Write(messageStream, 0, messageStream.Length);
+                    outfile.Write(messageBytes, 0, messageBytes.Length);
                     outfile.Close();
                 }
                 return true;

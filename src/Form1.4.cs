@@ -83,74 +83,74 @@ namespace BradeFen
             string strPSTFilePath = (destinationPath + "\\" + exportFileName) + ".pst";
             if (File.Exists(strPSTFilePath))
             {
-                string strCreateDisplayName;
+                string dateStamp;
                 System.DateTime thistime = System.DateTime.Now;
-                strCreateDisplayName = thistime.ToString();
-                strCreateDisplayName = strCreateDisplayName.Replace(":", "");
-                strCreateDisplayName = strCreateDisplayName.Replace("\\", "");
-                strCreateDisplayName = strCreateDisplayName.Replace("/", "");
-                strCreateDisplayName = strCreateDisplayName.Replace(".", "");
-                strCreateDisplayName = strCreateDisplayName.Replace(" ", "");
-                strPSTFilePath = (destinationPath + "\\" + exportFileName + strCreateDisplayName) + ".pst";
+                dateStamp = thistime.ToString();
+                dateStamp = dateStamp.Replace(":", "");
+                dateStamp = dateStamp.Replace("\\", "");
+                dateStamp = dateStamp.Replace("/", "");
+                dateStamp = dateStamp.Replace(".", "");
+                dateStamp = dateStamp.Replace(" ", "");
+                strPSTFilePath = (destinationPath + "\\" + exportFileName + dateStamp) + ".pst";
             }
             return strPSTFilePath;
         }
 
-        private string CreateChildFolder(string ParentFolder, string ChildFolder)
+        private string CreateChildFolder(string folderPath, string containerClass)
         {
-            string[] pathParts = ParentFolder.Split(Path.DirectorySeparatorChar);
-            if ((ChildFolder == "Inbox"  || ChildFolder.ToLower().Contains("inbox") || ChildFolder.ToLower().Contains("posteingang")))
-                ChildFolder = "IPF.Note";
-            else if (ChildFolder == "Sent Items" || ChildFolder == "sent" || ChildFolder.ToLower().Contains("sent") || ChildFolder.ToLower().Contains("mails"))
-                ChildFolder = "IPF.Note";
-            else if (ChildFolder == "Appointment" || ChildFolder == "appointment" || ChildFolder.ToLower().Contains("appointment"))
-                ChildFolder = "IPF.Appointment";
-            else if (ChildFolder == "Contact" || ChildFolder == "Contacts" || ChildFolder.ToLower().Contains("contact"))
-                ChildFolder = "IPF.Contact";
-            else if (ChildFolder == "Task" || ChildFolder == "task" || ChildFolder.ToLower().Contains("task"))
-                ChildFolder = "IPF.Task";
+            string[] pathParts = folderPath.Split(Path.DirectorySeparatorChar);
+            if ((containerClass == "Inbox"  || containerClass.ToLower().Contains("inbox") || containerClass.ToLower().Contains("posteingang")))
+                containerClass = "IPF.Note";
+            else if (containerClass == "Sent Items" || containerClass == "sent" || containerClass.ToLower().Contains("sent") || containerClass.ToLower().Contains("mails"))
+                containerClass = "IPF.Note";
+            else if (containerClass == "Appointment" || containerClass == "appointment" || containerClass.ToLower().Contains("appointment"))
+                containerClass = "IPF.Appointment";
+            else if (containerClass == "Contact" || containerClass == "Contacts" || containerClass.ToLower().Contains("contact"))
+                containerClass = "IPF.Contact";
+            else if (containerClass == "Task" || containerClass == "task" || containerClass.ToLower().Contains("task"))
+                containerClass = "IPF.Task";
             FolderInfo root = targetPst.RootFolder;
 
-            foreach (string singlepath in pathParts)
+            foreach (string folderName in pathParts)
             {
                 if (targetPst != null)
                 {
                     try
                     {
                         System.Collections.Generic.IEnumerable<FolderInfo> subs = root.EnumerateFolders();
-                        bool psti = false;
+                        bool found = false;
                         foreach (FolderInfo subfol in subs)
                         {
-                            if (subfol.DisplayName == singlepath)
+                            if (subfol.DisplayName == folderName)
                             {
-                                psti = true;
+                                found = true;
                                 root = subfol;
                             }
                         }
-                        if (!psti)
+                        if (!found)
                         {
-                            if (singlepath == "Sent Items")
+                            if (folderName == "Sent Items")
                             {
-                                ChildFolder = "IPF.Note";
+                                containerClass = "IPF.Note";
                             }
-                            else if (ChildFolder == "")
+                            else if (containerClass == "")
                             {
-                                if (singlepath == "Deleted Items")
-                                    ChildFolder = "IPF.Note";
-                                else if (singlepath == "My Calendar")
-                                    ChildFolder = "IPF.Appointment";
-                                else if (singlepath == "My Contacts")
-                                    ChildFolder = "IPF.Contact";
-                                else if (singlepath == "My Tasks")
-                                    ChildFolder = "IPF.Task";
-                                else if (singlepath == "Contact")
-                                    ChildFolder = "IPF.Contact";
-                                else if (singlepath == "Drafts")
-                                    ChildFolder = "IPF.Note";
+                                if (folderName == "Deleted Items")
+                                    containerClass = "IPF.Note";
+                                else if (folderName == "My Calendar")
+                                    containerClass = "IPF.Appointment";
+                                else if (folderName == "My Contacts")
+                                    containerClass = "IPF.Contact";
+                                else if (folderName == "My Tasks")
+                                    containerClass = "IPF.Task";
+                                else if (folderName == "Contact")
+                                    containerClass = "IPF.Contact";
+                                else if (folderName == "Drafts")
+                                    containerClass = "IPF.Note";
                                 else
-                                    ChildFolder = "IPF.Note";
+                                    containerClass = "IPF.Note";
                             }
-                            root = root.AddSubFolder(singlepath, ChildFolder);
+                            root = root.AddSubFolder(folderName, containerClass);
                         }
                     }
                     catch
@@ -161,32 +161,32 @@ namespace BradeFen
             return root.RetrieveFullPath();
         }
 
-        private string SelectTargetFolder(string ParentFolder)
+        private string SelectTargetFolder(string folderPath)
         {
             try
             {
-                string[] pathParts = ParentFolder.Split(Path.DirectorySeparatorChar);
+                string[] pathParts = folderPath.Split(Path.DirectorySeparatorChar);
                 FolderInfo root = targetPst.RootFolder;
 
-                foreach (string singlepath in pathParts)
+                foreach (string folderName in pathParts)
                 {
                     if (targetPst != null)
                     {
                         try
                         {
                             System.Collections.Generic.IEnumerable<FolderInfo> subs = root.EnumerateFolders();
-                            bool psti = false;
+                            bool found = false;
                             foreach (FolderInfo subfol in subs)
                             {
-                                if (subfol.DisplayName == singlepath)
+                                if (subfol.DisplayName == folderName)
                                 {
-                                    psti = true;
+                                    found = true;
                                     root = subfol;
                                 }
                             }
-                            if (!psti)
+                            if (!found)
                             {
-                                root = root.AddSubFolder(singlepath);
+                                root = root.AddSubFolder(folderName);
                             }
                         }
                         catch
@@ -202,11 +202,11 @@ namespace BradeFen
             return targetFolder.RetrieveFullPath();
         }
 
-        private void ExportToMbox(object thisobject, DoWorkEventArgs e)
+        private void ExportToMbox(object sender, DoWorkEventArgs e)
         {
-            MboxrdStorageWriter MboxWriter = null;
-            string MyPath = "";
-            currentWorker = thisobject as System.ComponentModel.BackgroundWorker;
+            MboxrdStorageWriter mboxWriter = null;
+            string mboxPath = "";
+            currentWorker = sender as System.ComponentModel.BackgroundWorker;
             System.Threading.Thread.Sleep(500);
             if (folderTreeView.InvokeRequired)
             {
@@ -229,57 +229,57 @@ namespace BradeFen
                 if (mergeAllItems)
                 {
                     exportFileName = (exportFileName.ToLower()).Replace(".pst", "");
-                    MyPath = (destinationPath + "\\" + exportFileName) + ".mbox";
-                    MboxWriter = new MboxrdStorageWriter(MyPath, false);
+                    mboxPath = (destinationPath + "\\" + exportFileName) + ".mbox";
+                    mboxWriter = new MboxrdStorageWriter(mboxPath, false);
                 }
                 using (PersonalStorage personalStore = mboxSourcePst = PersonalStorage.FromFile(pstFilePath))
                 {
                     if ((exportMode == "export"))
                     {
-                        foreach (clsFolderList subFolderPath in folders)
+                        foreach (clsFolderList folderEntry in folders)
                         {
-                            if (subFolderPath.TreeNode.Checked == true)
+                            if (folderEntry.TreeNode.Checked == true)
                             {
                                 try
                                 {
-                                    FolderInfo EnumFolder;
+                                    FolderInfo folderInfo;
                                     string tempfoldertosave;
                                     string folderName;
-                                    EnumFolder = personalStore.GetFolderById(subFolderPath.folderInfo.EntryId);
-                                    tempfoldertosave = destinationPath + "\\" + GetRelativeFolderPath((EnumFolder.RetrieveFullPath()).ToString());
+                                    folderInfo = personalStore.GetFolderById(folderEntry.folderInfo.EntryId);
+                                    tempfoldertosave = destinationPath + "\\" + GetRelativeFolderPath((folderInfo.RetrieveFullPath()).ToString());
                                     tempfoldertosave = destinationPath + tempfoldertosave.Substring(destinationPath.Length).Replace(".", "_");
                                     if (mergeAllItems == false)
                                         Directory.CreateDirectory(tempfoldertosave);
 
-                                    if ((!EnumFolder.ContainerClass.ToLower().Contains("task") && !EnumFolder.ContainerClass.ToLower().Contains("appointment") && !EnumFolder.ContainerClass.ToLower().Contains("contact") && !EnumFolder.ContainerClass.ToLower().Contains("posteingang") && !EnumFolder.ContainerClass.ToLower().Contains("mails"))
+                                    if ((!folderInfo.ContainerClass.ToLower().Contains("task") && !folderInfo.ContainerClass.ToLower().Contains("appointment") && !folderInfo.ContainerClass.ToLower().Contains("contact") && !folderInfo.ContainerClass.ToLower().Contains("posteingang") && !folderInfo.ContainerClass.ToLower().Contains("mails"))
                                         )
                                     {
-                                        folderName = ((EnumFolder.DisplayName.Replace(":", "_").Replace("\\", "_").Replace(" ", "_").Replace(".", "_")));
+                                        folderName = ((folderInfo.DisplayName.Replace(":", "_").Replace("\\", "_").Replace(" ", "_").Replace(".", "_")));
                                         if (mergeAllItems == false)
                                         {
-                                            MyPath = (tempfoldertosave + "\\" + folderName) + ".mbox";
-                                            MboxWriter = new MboxrdStorageWriter(MyPath, false);
+                                            mboxPath = (tempfoldertosave + "\\" + folderName) + ".mbox";
+                                            mboxWriter = new MboxrdStorageWriter(mboxPath, false);
                                         }
                                         try
                                         {
                                             if (folderTreeView.InvokeRequired)
                                             {
-                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. "; }));
                                             }
                                             else
                                             {
-                                                alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
+                                                alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. ";
                                             }
 
-                                            System.Collections.Generic.IEnumerable<MessageInfo> messageInfoCollection = EnumFolder.GetContents();
+                                            System.Collections.Generic.IEnumerable<MessageInfo> messageInfoCollection = folderInfo.GetContents();
                                             if (folderTreeView.InvokeRequired)
                                             {
-                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. "; }));
                                             }
                                             else
                                             {
                                                 alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1;
-                                                alertForm.prStatus = "Calculates total number of emails in '" + (EnumFolder.RetrieveFullPath().ToString()) + "' folder. ";
+                                                alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. ";
                                             }
                                             if (messageInfoCollection.Count() > 0)
                                             {
@@ -298,7 +298,7 @@ namespace BradeFen
                                                         if (!msg.MessageClass.ToLower().Contains("task") && !msg.MessageClass.ToLower().Contains("appointment") && !msg.MessageClass.ToLower().Contains("contact") && !msg.MessageClass.ToLower().Contains("posteingang") && !msg.MessageClass.ToLower().Contains("mails"))
                                                         {
                                                             MailMessage mail = msg.ToMailMessage(new MailConversionOptions());
-                                                            MboxWriter.WriteMessage(mail);
+                                                            mboxWriter.WriteMessage(mail);
                                                         }
                                                         if (folderTreeView.InvokeRequired)
                                                         {
@@ -322,7 +322,7 @@ namespace BradeFen
                                         {
                                         }
                                         if (mergeAllItems == false)
-                                            MboxWriter.Dispose();
+                                            mboxWriter.Dispose();
                                     }
 
                                 }
@@ -334,12 +334,12 @@ namespace BradeFen
                     }
                 }
                 if (mergeAllItems)
-                    MboxWriter.Dispose();
+                    mboxWriter.Dispose();
             }
             catch (System.Exception ex)
             {
-                if (mergeAllItems && MboxWriter != null)
-                    MboxWriter.Dispose();
+                if (mergeAllItems && mboxWriter != null)
+                    mboxWriter.Dispose();
                 MessageBox.Show(ex.Message);
             }
             string tempdestinationfile = workFolder + "/empty.html";

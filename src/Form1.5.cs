@@ -123,7 +123,7 @@ namespace BradeFen
 
             if (File.Exists(pstFilePath))
             {
-                String messagesStatus;
+                String folderPath;
                 try
                 {
                     if (folderTreeView.InvokeRequired)
@@ -153,12 +153,12 @@ namespace BradeFen
                             if (clsFolder.TreeNode.Checked)
                             {
                                 FolderInfo folderInfo = sourcePst.GetFolderById(clsFolder.folderInfo.EntryId);
-                                messagesStatus = folderInfo.RetrieveFullPath().ToString();
-                                messagesStatus = messagesStatus.Replace("ROOT_FOLDER\\", "");
-                                messagesStatus = messagesStatus.Replace("ROOT_FOLDER/", "");
+                                folderPath = folderInfo.RetrieveFullPath().ToString();
+                                folderPath = folderPath.Replace("ROOT_FOLDER\\", "");
+                                folderPath = folderPath.Replace("ROOT_FOLDER/", "");
 
 
-                                exchangeFolder = createFolderFromPath(messagesStatus, folderInfo.ContainerClass);
+                                exchangeFolder = createFolderFromPath(folderPath, folderInfo.ContainerClass);
                                 try
                                 {
                                     if (ccTextBox.InvokeRequired)
@@ -283,7 +283,7 @@ namespace BradeFen
 
 
 
-        void moveMapiFilestoExchangeBox(string Folderclass, MapiMessage ipMapiMessage)
+        void moveMapiFilestoExchangeBox(string messageClass, MapiMessage ipMapiMessage)
         {
 
             try
@@ -294,19 +294,19 @@ namespace BradeFen
 
                     try
                     {
-                        if (Folderclass == "IPM.Appointment" || Folderclass == "IPM.Schedule.Meeting.Request")
+                        if (messageClass == "IPM.Appointment" || messageClass == "IPM.Schedule.Meeting.Request")
                         {
                             SetAppointmentMBX(exchangeFolder.Id, ipMapiMessage);
                         }
-                        else if (Folderclass == "IPM.Contact" || Folderclass == "IPM.Contact.MOC.QuickContacts")
+                        else if (messageClass == "IPM.Contact" || messageClass == "IPM.Contact.MOC.QuickContacts")
                         {
                             SetContactMBX(exchangeFolder.Id, ipMapiMessage);
                         }
-                        else if (Folderclass == "IPM.Task" || Folderclass == "IPM.Task.Assignment")
+                        else if (messageClass == "IPM.Task" || messageClass == "IPM.Task.Assignment")
                         {
                             SetTaskMBX(exchangeFolder.Id, ipMapiMessage);
                         }
-                        else if (Folderclass == "IPM.StickyNote" || Folderclass == "IPM.Note.StickyNote")
+                        else if (messageClass == "IPM.StickyNote" || messageClass == "IPM.Note.StickyNote")
                         {
                             setNotes(exchangeFolder.Id, ipMapiMessage);
                         }
@@ -343,15 +343,15 @@ namespace BradeFen
         {
             try
             {
-                string DestinationFilePathts = workFolder + @"\" + GetFormNumber() + ".eml";
+                string emlFilePath = workFolder + @"\" + GetFormNumber() + ".eml";
 
 
-                ipMapiMessage.Save(DestinationFilePathts, Aspose.Email.SaveOptions.DefaultEml);
+                ipMapiMessage.Save(emlFilePath, Aspose.Email.SaveOptions.DefaultEml);
 
                 EmailMessage emailMessage = new EmailMessage(exchangeService);
 
 
-                using (FileStream mailFileStream = new FileStream(DestinationFilePathts, FileMode.Open, FileAccess.Read))
+                using (FileStream mailFileStream = new FileStream(emlFilePath, FileMode.Open, FileAccess.Read))
                 {
                     byte[] mailBytes = new byte[mailFileStream.Length];
                     int iMailBytesLen = (int)mailFileStream.Length;
@@ -380,7 +380,7 @@ namespace BradeFen
                 try
                 {
                     emailMessage.Save(folderId);
-                    System.IO.File.Delete(DestinationFilePathts);
+                    System.IO.File.Delete(emlFilePath);
                 }
                 catch (Exception ex)
                 {

@@ -258,54 +258,54 @@ namespace BradeFen
                 }catch{}
                 try
                 {
-                bool isEmaildisplaynameempty = false;
-                string emaildisplayname = oldcontact.ElectronicAddresses.Email1.DisplayName;
-                if ((!string.IsNullOrEmpty(emaildisplayname)))
-                {
-                    Email1.Name = emaildisplayname;
-                    isEmaildisplaynameempty = true;
-                }
-                string emailaddress = oldcontact.ElectronicAddresses.Email1.EmailAddress;
-                if ((!string.IsNullOrEmpty(emailaddress)))
-                {
-                    Email1.Address = emailaddress;
-                    isEmaildisplaynameempty = true;
-                }
-                bool isemail2displaynameempty = false;
-                string email1displayname = oldcontact.ElectronicAddresses.Email2.DisplayName;
+                bool hasEmail1 = false;
+                string email1displayname = oldcontact.ElectronicAddresses.Email1.DisplayName;
                 if ((!string.IsNullOrEmpty(email1displayname)))
                 {
-                    Email2.Name = email1displayname;
-                    isemail2displaynameempty = true;
+                    Email1.Name = email1displayname;
+                    hasEmail1 = true;
                 }
-                string email1address = oldcontact.ElectronicAddresses.Email2.EmailAddress;
+                string email1address = oldcontact.ElectronicAddresses.Email1.EmailAddress;
                 if ((!string.IsNullOrEmpty(email1address)))
                 {
-                    Email2.Address = email1address;
-                    isemail2displaynameempty = true;
+                    Email1.Address = email1address;
+                    hasEmail1 = true;
                 }
-                bool isemail3displaynameempty = false;
-                string email2displayname = oldcontact.ElectronicAddresses.Email3.DisplayName;
+                bool hasEmail2 = false;
+                string email2displayname = oldcontact.ElectronicAddresses.Email2.DisplayName;
                 if ((!string.IsNullOrEmpty(email2displayname)))
                 {
-                    Email3.Name = email2displayname;
-                    isemail3displaynameempty = true;
+                    Email2.Name = email2displayname;
+                    hasEmail2 = true;
                 }
-                string email2address = oldcontact.ElectronicAddresses.Email3.EmailAddress;
+                string email2address = oldcontact.ElectronicAddresses.Email2.EmailAddress;
                 if ((!string.IsNullOrEmpty(email2address)))
                 {
-                    Email3.Address = email2address;
-                    isemail3displaynameempty = true;
+                    Email2.Address = email2address;
+                    hasEmail2 = true;
                 }
-                if (isEmaildisplaynameempty)
+                bool hasEmail3 = false;
+                string email3displayname = oldcontact.ElectronicAddresses.Email3.DisplayName;
+                if ((!string.IsNullOrEmpty(email3displayname)))
+                {
+                    Email3.Name = email3displayname;
+                    hasEmail3 = true;
+                }
+                string email3address = oldcontact.ElectronicAddresses.Email3.EmailAddress;
+                if ((!string.IsNullOrEmpty(email3address)))
+                {
+                    Email3.Address = email3address;
+                    hasEmail3 = true;
+                }
+                if (hasEmail1)
                 {
                     newcontact.EmailAddresses[Microsoft.Exchange.WebServices.Data.EmailAddressKey.EmailAddress1] = Email1;
                 }
-                if (isemail2displaynameempty)
+                if (hasEmail2)
                 {
                     newcontact.EmailAddresses[Microsoft.Exchange.WebServices.Data.EmailAddressKey.EmailAddress2] = Email2;
                 }
-                if (isemail3displaynameempty)
+                if (hasEmail3)
                 {
                     newcontact.EmailAddresses[Microsoft.Exchange.WebServices.Data.EmailAddressKey.EmailAddress3] = Email3;
                 }
@@ -317,30 +317,30 @@ namespace BradeFen
                 {
                     newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.AssistantPhone] = telassistant;
                 }
-                string telbusiness1 = oldcontact.Telephones.Business2TelephoneNumber;
-                if ((!string.IsNullOrEmpty(telbusiness1)))
-                {
-                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessPhone2] = telbusiness1;
-                }
-                string telbusiness2 = oldcontact.Telephones.BusinessTelephoneNumber;
+                string telbusiness2 = oldcontact.Telephones.Business2TelephoneNumber;
                 if ((!string.IsNullOrEmpty(telbusiness2)))
                 {
-                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessPhone] = telbusiness2;
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessPhone2] = telbusiness2;
+                }
+                string telbusiness = oldcontact.Telephones.BusinessTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telbusiness)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessPhone] = telbusiness;
                 }
                 string telcallback = oldcontact.Telephones.CallbackTelephoneNumber;
                 if ((!string.IsNullOrEmpty(telcallback)))
                 {
                     newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.Callback] = telcallback;
                 }
-                string telcarphone = oldcontact.ElectronicAddresses.HomeFax.FaxNumber;
-                if ((!string.IsNullOrEmpty(telcarphone)))
+                string telhomefax = oldcontact.ElectronicAddresses.HomeFax.FaxNumber;
+                if ((!string.IsNullOrEmpty(telhomefax)))
                 {
-                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomeFax] = telcarphone;
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomeFax] = telhomefax;
                 }
-                string telcompanyfax = oldcontact.ElectronicAddresses.BusinessFax.FaxNumber;
-                if ((!string.IsNullOrEmpty(telcompanyfax)))
+                string telbusinessfax = oldcontact.ElectronicAddresses.BusinessFax.FaxNumber;
+                if ((!string.IsNullOrEmpty(telbusinessfax)))
                 {
-                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessFax] = telcompanyfax;
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.BusinessFax] = telbusinessfax;
                 }
                 string telcar = oldcontact.Telephones.CarTelephoneNumber;
                 if ((!string.IsNullOrEmpty(telcar)))
@@ -352,15 +352,15 @@ namespace BradeFen
                 {
                     newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.CompanyMainPhone] = telcompany;
                 }
-                string telhome1 = oldcontact.Telephones.Home2TelephoneNumber;
-                if ((!string.IsNullOrEmpty(telhome1)))
-                {
-                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomePhone2] = telhome1;
-                }
-                string telhome2 = oldcontact.Telephones.HomeTelephoneNumber;
+                string telhome2 = oldcontact.Telephones.Home2TelephoneNumber;
                 if ((!string.IsNullOrEmpty(telhome2)))
                 {
-                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomePhone] = telhome2;
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomePhone2] = telhome2;
+                }
+                string telhome = oldcontact.Telephones.HomeTelephoneNumber;
+                if ((!string.IsNullOrEmpty(telhome)))
+                {
+                    newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.HomePhone] = telhome;
                 }
                 string telisdn = oldcontact.Telephones.IsdnNumber;
                 if ((!string.IsNullOrEmpty(telisdn)))
@@ -402,10 +402,10 @@ namespace BradeFen
                 {
                     newcontact.PhoneNumbers[Microsoft.Exchange.WebServices.Data.PhoneNumberKey.TtyTddPhone] = telttytdd;
                 }
-                string initiap = oldcontact.NameInfo.Initials;
-                if ((!string.IsNullOrEmpty(initiap)))
+                string initials = oldcontact.NameInfo.Initials;
+                if ((!string.IsNullOrEmpty(initials)))
                 {
-                    newcontact.Initials = initiap;
+                    newcontact.Initials = initials;
                 }
                 string nickname = oldcontact.NameInfo.Nickname;
                 if ((!string.IsNullOrEmpty(nickname)))
@@ -442,17 +442,17 @@ namespace BradeFen
             {
                 Microsoft.Exchange.WebServices.Data.Appointment newAppointment = new Microsoft.Exchange.WebServices.Data.Appointment(exchangeService);
 
-                Aspose.Email.Mapi.MapiCalendar mapiMsgBase = new Aspose.Email.Mapi.MapiCalendar();
+                Aspose.Email.Mapi.MapiCalendar mapiCalendar = new Aspose.Email.Mapi.MapiCalendar();
                 try
                 {
 
-                    mapiMsgBase = (MapiCalendar)message.ToMapiMessageItem();
+                    mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
 
 
-                    newAppointment.Body = mapiMsgBase.Body;
-                    if (mapiMsgBase.Attachments.Count > 0)
+                    newAppointment.Body = mapiCalendar.Body;
+                    if (mapiCalendar.Attachments.Count > 0)
                     {
-                        foreach (Aspose.Email.Mapi.MapiAttachment attachment in mapiMsgBase.Attachments)
+                        foreach (Aspose.Email.Mapi.MapiAttachment attachment in mapiCalendar.Attachments)
                         {
                             try
                             {
@@ -461,10 +461,10 @@ namespace BradeFen
                             catch { }
                         }
                     }
-                    newAppointment.Start = mapiMsgBase.StartDate;
-                    newAppointment.Subject = mapiMsgBase.Subject;
-                    newAppointment.Location = mapiMsgBase.Location;
-                    newAppointment.End = mapiMsgBase.EndDate;
+                    newAppointment.Start = mapiCalendar.StartDate;
+                    newAppointment.Subject = mapiCalendar.Subject;
+                    newAppointment.Location = mapiCalendar.Location;
+                    newAppointment.End = mapiCalendar.EndDate;
                    
                 }
                 catch { }

@@ -481,22 +481,22 @@ namespace BradeFen
         {
             try
             {
-                int imagelnt = 10;
-                FolderInfoCollection fic = PreFolder.GetSubFolders();
+                int imageIndex = 10;
+                FolderInfoCollection subFolders = PreFolder.GetSubFolders();
 
-                foreach (FolderInfo folderinfo2 in fic)
+                foreach (FolderInfo subFolder in subFolders)
                 {
                     try
                     {
                         TreeNode tn = null;
-                        int countmessage = folderinfo2.ContentCount;
+                        int countmessage = subFolder.ContentCount;
 
                         if (folderTreeView.InvokeRequired)
                         {
                             folderTreeView.Invoke((MethodInvoker)delegate
                             {
-                                imagelnt = GetFolderImageIndex(folderinfo2.DisplayName, folderinfo2.ContainerClass);
-                                tn = ParentNode.Nodes.Add(folderinfo2.DisplayName, folderinfo2.DisplayName, imagelnt, imagelnt);
+                                imageIndex = GetFolderImageIndex(subFolder.DisplayName, subFolder.ContainerClass);
+                                tn = ParentNode.Nodes.Add(subFolder.DisplayName, subFolder.DisplayName, imageIndex, imageIndex);
                                 tn.Checked = true;
                                 if (countmessage != 0)
                                 {
@@ -507,8 +507,8 @@ namespace BradeFen
                         }
                         else
                         {
-                            imagelnt = GetFolderImageIndex(folderinfo2.DisplayName, folderinfo2.ContainerClass);
-                            tn = ParentNode.Nodes.Add(folderinfo2.DisplayName, folderinfo2.DisplayName, imagelnt, imagelnt);
+                            imageIndex = GetFolderImageIndex(subFolder.DisplayName, subFolder.ContainerClass);
+                            tn = ParentNode.Nodes.Add(subFolder.DisplayName, subFolder.DisplayName, imageIndex, imageIndex);
                             tn.Checked = true;
                             if (countmessage != 0)
                             {
@@ -517,11 +517,11 @@ namespace BradeFen
                         }
 
                         clsFolderList folder_info = new clsFolderList();
-                        folder_info.folderInfo = folderinfo2;
+                        folder_info.folderInfo = subFolder;
                         folder_info.TreeNode = tn;
                         folders.Add(folder_info);
 
-                        AddSubFolders(Pst, folderinfo2, tn);
+                        AddSubFolders(Pst, subFolder, tn);
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
@@ -533,46 +533,46 @@ namespace BradeFen
         /// <summary>
         /// 폴더 가져와서 젤처음 구축하기
         /// </summary>
-        /// <param name="pstree"></param>
+        /// <param name="pstPath"></param>
         /// <returns></returns>
-        private void BuildFolderTree(string pstree)
+        private void BuildFolderTree(string pstPath)
         {
             TreeNode psNode = null;
-            if (File.Exists(pstree))
+            if (File.Exists(pstPath))
             {
-                int imagelnt = 0;
+                int imageIndex = 0;
                 if (folderTreeView.InvokeRequired)
                 {
                     folderTreeView.Invoke((MethodInvoker)delegate
                     {
-                        psNode = folderTreeView.Nodes.Add(pstree, pstree, imagelnt, imagelnt);
+                        psNode = folderTreeView.Nodes.Add(pstPath, pstPath, imageIndex, imageIndex);
                     }
                         );
                 }
                 else
                 {
-                    psNode = folderTreeView.Nodes.Add(pstree, pstree, imagelnt, imagelnt);
+                    psNode = folderTreeView.Nodes.Add(pstPath, pstPath, imageIndex, imageIndex);
                 }
 
                 try
                 {
                     LoadRegistration();
-                    using (sourcePst = PersonalStorage.FromFile(pstree))
+                    using (sourcePst = PersonalStorage.FromFile(pstPath))
                     {
-                        FolderInfoCollection fic = sourcePst.RootFolder.GetSubFolders();
-                        foreach (FolderInfo folderinfo2 in fic)
+                        FolderInfoCollection subFolders = sourcePst.RootFolder.GetSubFolders();
+                        foreach (FolderInfo subFolder in subFolders)
                         {
                             try
                             {
                                 TreeNode tn = null;
-                                int countmessage = folderinfo2.ContentCount;
+                                int countmessage = subFolder.ContentCount;
 
                                 if (folderTreeView.InvokeRequired)
                                 {
                                     folderTreeView.Invoke((MethodInvoker)delegate
                                     {
-                                        imagelnt = GetFolderImageIndex(folderinfo2.DisplayName, folderinfo2.ContainerClass);
-                                        tn = psNode.Nodes.Add(folderinfo2.DisplayName, folderinfo2.DisplayName, imagelnt, imagelnt);
+                                        imageIndex = GetFolderImageIndex(subFolder.DisplayName, subFolder.ContainerClass);
+                                        tn = psNode.Nodes.Add(subFolder.DisplayName, subFolder.DisplayName, imageIndex, imageIndex);
                                         tn.Checked = true;
                                         if (countmessage != 0)
                                         {
@@ -583,8 +583,8 @@ namespace BradeFen
                                 }
                                 else
                                 {
-                                    imagelnt = GetFolderImageIndex(folderinfo2.DisplayName, folderinfo2.ContainerClass);
-                                    tn = psNode.Nodes.Add(folderinfo2.DisplayName, folderinfo2.DisplayName, imagelnt, imagelnt);
+                                    imageIndex = GetFolderImageIndex(subFolder.DisplayName, subFolder.ContainerClass);
+                                    tn = psNode.Nodes.Add(subFolder.DisplayName, subFolder.DisplayName, imageIndex, imageIndex);
                                     tn.Checked = true;
                                     if (countmessage != 0)
                                     {
@@ -593,11 +593,11 @@ namespace BradeFen
                                 }
 
                                 clsFolderList folder_info = new clsFolderList();
-                                folder_info.folderInfo = folderinfo2;
+                                folder_info.folderInfo = subFolder;
                                 folder_info.TreeNode = tn;
                                 folders.Add(folder_info);
 
-                                AddSubFolders(sourcePst, folderinfo2, tn);
+                                AddSubFolders(sourcePst, subFolder, tn);
 
 
                             }
