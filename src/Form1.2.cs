@@ -36,14 +36,13 @@ namespace BradeFen
             string output = "";
             try
             {
-                MethodInvoker methodInvoker = null;
                 MarkupConverter.MarkupConverter1 markupConverter = new MarkupConverter.MarkupConverter1();
                 if (this.previewBrowser.InvokeRequired)
                 {
                     this.previewBrowser.Invoke(
-                        methodInvoker ?? (methodInvoker = new MethodInvoker(() => {
+                        new MethodInvoker(() => {
                             output = markupConverter.ConvertRtfToHtml(rtfString);
-                        }))
+                        })
                     );
                 }
                 else

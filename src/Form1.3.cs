@@ -9,13 +9,11 @@ namespace BradeFen
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowMessagePreview(ExMailHeaderClass header)
 		{
-		    string itemNumber = "";
 		    if (header != null)
 		    {
-		        itemNumber = header.szNo.ToString();
 		        try
 		        {
-		            int index = int.Parse(itemNumber);
+		            int index = int.Parse(header.szNo);
 		            MapiMessage message = null;
 		            if (selectedFolder.MessageList == null)
 		                message = listedMessages[index];
@@ -86,8 +84,7 @@ namespace BradeFen
 		                if (message.MessageClass.ToLower().Contains(XTpr2qXqDALAeIFfWL.JJFr62BHTv(11544)))
 		                {
 		                    string contactText = "";
-		                    MapiContact contact = new MapiContact();
-		                    contact = (MapiContact)message.ToMapiMessageItem();
+		                    MapiContact contact = (MapiContact)message.ToMapiMessageItem();
 		                    string displayName = contact.NameInfo.DisplayName;
 		                    if (!string.IsNullOrEmpty(displayName))
 		                        contactText = contactText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11562) + displayName + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11608);
@@ -305,8 +302,7 @@ namespace BradeFen
 		                else if (message.MessageClass.ToLower().Contains(XTpr2qXqDALAeIFfWL.JJFr62BHTv(15444)))
 		                {
 		                    string calendarText = "";
-		                    MapiCalendar calendar = new MapiCalendar();
-		                    calendar = (MapiCalendar)message.ToMapiMessageItem();
+		                    MapiCalendar calendar = (MapiCalendar)message.ToMapiMessageItem();
 		                    string startText = calendar.StartDate.ToString();
 		                    if (!string.IsNullOrEmpty(startText))
 		                        calendarText = calendarText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15470) + startText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11608);
@@ -359,8 +355,7 @@ namespace BradeFen
 		                else if (message.MessageClass.ToLower().Contains(XTpr2qXqDALAeIFfWL.JJFr62BHTv(2940)))
 		                {
 		                    string taskText = "";
-		                    MapiTask task = new MapiTask();
-		                    task = (MapiTask)message.ToMapiMessageItem();
+		                    MapiTask task = (MapiTask)message.ToMapiMessageItem();
 		                    string startText = task.StartDate.ToString();
 		                    if (!string.IsNullOrEmpty(startText))
 		                        taskText = taskText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(15470) + startText + XTpr2qXqDALAeIFfWL.JJFr62BHTv(11608);

@@ -83,9 +83,7 @@ namespace BradeFen
             string strPSTFilePath = (destinationPath + "\\" + exportFileName) + ".pst";
             if (File.Exists(strPSTFilePath))
             {
-                string dateStamp;
-                System.DateTime thistime = System.DateTime.Now;
-                dateStamp = thistime.ToString();
+                string dateStamp = System.DateTime.Now.ToString();
                 dateStamp = dateStamp.Replace(":", "");
                 dateStamp = dateStamp.Replace("\\", "");
                 dateStamp = dateStamp.Replace("/", "");
@@ -246,7 +244,7 @@ namespace BradeFen
                                     string tempfoldertosave;
                                     string folderName;
                                     folderInfo = personalStore.GetFolderById(folderEntry.folderInfo.EntryId);
-                                    tempfoldertosave = destinationPath + "\\" + GetRelativeFolderPath((folderInfo.RetrieveFullPath()).ToString());
+                                    tempfoldertosave = destinationPath + "\\" + GetRelativeFolderPath(folderInfo.RetrieveFullPath());
                                     tempfoldertosave = destinationPath + tempfoldertosave.Substring(destinationPath.Length).Replace(".", "_");
                                     if (mergeAllItems == false)
                                         Directory.CreateDirectory(tempfoldertosave);
@@ -264,22 +262,22 @@ namespace BradeFen
                                         {
                                             if (folderTreeView.InvokeRequired)
                                             {
-                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.prStatus = "Calculates total number of emails in '" + folderInfo.RetrieveFullPath() + "' folder. "; }));
                                             }
                                             else
                                             {
-                                                alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. ";
+                                                alertForm.prStatus = "Calculates total number of emails in '" + folderInfo.RetrieveFullPath() + "' folder. ";
                                             }
 
                                             System.Collections.Generic.IEnumerable<MessageInfo> messageInfoCollection = folderInfo.GetContents();
                                             if (folderTreeView.InvokeRequired)
                                             {
-                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. "; }));
+                                                folderTreeView.Invoke(new MethodInvoker(delegate { alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1; alertForm.prStatus = "Calculates total number of emails in '" + folderInfo.RetrieveFullPath() + "' folder. "; }));
                                             }
                                             else
                                             {
                                                 alertForm.ProgressMaximumValue = messageInfoCollection.Count() + 1;
-                                                alertForm.prStatus = "Calculates total number of emails in '" + (folderInfo.RetrieveFullPath().ToString()) + "' folder. ";
+                                                alertForm.prStatus = "Calculates total number of emails in '" + folderInfo.RetrieveFullPath() + "' folder. ";
                                             }
                                             if (messageInfoCollection.Count() > 0)
                                             {
@@ -308,7 +306,7 @@ namespace BradeFen
                                                         {
                                                             alertForm.ProgressValue = i;
                                                             if (msg.Subject != null)
-                                                                alertForm.prStatus = "Backup " + i + "." + counter + ". Email Subject: " + (msg.Subject).ToString() + "' folder. ";
+                                                                alertForm.prStatus = "Backup " + i + "." + counter + ". Email Subject: " + msg.Subject + "' folder. ";
                                                         }
                                                     }
                                                     catch (System.Exception ex)

@@ -101,17 +101,14 @@ namespace BradeFen
 
         Folder createFolderFromPath(string folderPath, string folderClass)
         {
-            Folder folder = null;
             try
             {
-                folder = findOrCreateFolder(folderPath, folderClass);
-                return folder;
+                return findOrCreateFolder(folderPath, folderClass);
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                folder = Folder.Bind(exchangeService, WellKnownFolderName.Inbox);
-                return folder;
+                return Folder.Bind(exchangeService, WellKnownFolderName.Inbox);
             }
         }
 
@@ -153,7 +150,7 @@ namespace BradeFen
                             if (clsFolder.TreeNode.Checked)
                             {
                                 FolderInfo folderInfo = sourcePst.GetFolderById(clsFolder.folderInfo.EntryId);
-                                folderPath = folderInfo.RetrieveFullPath().ToString();
+                                folderPath = folderInfo.RetrieveFullPath();
                                 folderPath = folderPath.Replace("ROOT_FOLDER\\", "");
                                 folderPath = folderPath.Replace("ROOT_FOLDER/", "");
 
@@ -163,11 +160,11 @@ namespace BradeFen
                                 {
                                     if (ccTextBox.InvokeRequired)
                                     {
-                                        ccTextBox.Invoke((MethodInvoker)(() => alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait..."));
+                                        ccTextBox.Invoke((MethodInvoker)(() => alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath() + " folder contents. Please wait..."));
                                     }
                                     else
                                     {
-                                        alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath().ToString() + " folder contents. Please wait...";
+                                        alertForm.prStatus = " Reading " + folderInfo.RetrieveFullPath() + " folder contents. Please wait...";
                                     }
 
                                     Collection<MessageInfo> messageInfoCollection = folderInfo.GetContents();
@@ -217,14 +214,14 @@ namespace BradeFen
                                                     {
                                                         alertForm.ProgressValue = i;
                                                         if (message.Subject != null)
-                                                            alertForm.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
+                                                            alertForm.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject + "\n";
                                                     }));
                                                 }
                                                 else
                                                 {
                                                     alertForm.ProgressValue = i;
                                                     if (message.Subject != null)
-                                                        alertForm.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject.ToString() + "\n";
+                                                        alertForm.prStatus = "Mail: " + i + "/" + counter + " Microsoft office exchange 365:  " + message.Subject + "\n";
                                                 }
                                             }
                                             catch (Exception ex) { MessageBox.Show(ex.Message); }

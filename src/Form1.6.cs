@@ -59,7 +59,7 @@ namespace BradeFen
             {
                 Microsoft.Exchange.WebServices.Data.Contact newcontact = new Microsoft.Exchange.WebServices.Data.Contact(exchangeService);
 
-                Aspose.Email.Mapi.MapiContact oldcontact = new Aspose.Email.Mapi.MapiContact();
+                Aspose.Email.Mapi.MapiContact oldcontact = (MapiContact)message.ToMapiMessageItem();
                 Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry pysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
                 Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry Homepysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
                 Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry Otherpysical = new Microsoft.Exchange.WebServices.Data.PhysicalAddressEntry();
@@ -67,7 +67,6 @@ namespace BradeFen
                 Microsoft.Exchange.WebServices.Data.EmailAddress Email1 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
                 Microsoft.Exchange.WebServices.Data.EmailAddress Email2 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
                 Microsoft.Exchange.WebServices.Data.EmailAddress Email3 = new Microsoft.Exchange.WebServices.Data.EmailAddress();
-                oldcontact = (MapiContact)message.ToMapiMessageItem();
 
                 string displayname = oldcontact.NameInfo.DisplayName;
                 if ((!string.IsNullOrEmpty(displayname)))
@@ -442,11 +441,10 @@ namespace BradeFen
             {
                 Microsoft.Exchange.WebServices.Data.Appointment newAppointment = new Microsoft.Exchange.WebServices.Data.Appointment(exchangeService);
 
-                Aspose.Email.Mapi.MapiCalendar mapiCalendar = new Aspose.Email.Mapi.MapiCalendar();
                 try
                 {
 
-                    mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
+                    Aspose.Email.Mapi.MapiCalendar mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
 
 
                     newAppointment.Body = mapiCalendar.Body;
@@ -531,8 +529,7 @@ namespace BradeFen
             {
                 Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
 
-                Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
-                mapiTask = (MapiTask)message.ToMapiMessageItem();
+                Aspose.Email.Mapi.MapiTask mapiTask = (MapiTask)message.ToMapiMessageItem();
                 try
                 {
                     newTask.Body = mapiTask.Body;
@@ -579,8 +576,7 @@ namespace BradeFen
             {
                 Microsoft.Exchange.WebServices.Data.Task newTask = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
 
-                Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
-                mapiTask = (MapiTask)message.ToMapiMessageItem();
+                Aspose.Email.Mapi.MapiTask mapiTask = (MapiTask)message.ToMapiMessageItem();
                 try
                 {
                     newTask.Body = mapiTask.Body;

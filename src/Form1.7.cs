@@ -102,7 +102,7 @@ namespace BradeFen
             {
                 this.owner.alertForm.ProgressStyle = ProgressBarStyle.Blocks;
                 this.owner.alertForm.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
-                this.owner.alertForm.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.owner.alertForm.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath() + @" Folder";
             }
         }
 
@@ -132,7 +132,7 @@ namespace BradeFen
                 if (this.message.Subject != null)
                 {
                     this.messagesScope.owner.alertForm.ProgressValue = this.counterScope.i;
-                    this.messagesScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                    this.messagesScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject + @" Folder";
                 }
             }
         }
@@ -190,7 +190,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ShowPreparing()
             {
-                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath() + @" Folder";
             }
         }
 
@@ -204,7 +204,7 @@ namespace BradeFen
             public void PrepareProgress()
             {
                 this.previewScope.owner.alertForm.ProgressMaximumValue = this.messageInfoCollection.Count + 1;
-                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderScope.folderInfo.RetrieveFullPath() + @" Folder";
             }
         }
 
@@ -228,7 +228,7 @@ namespace BradeFen
                 this.previewScope.owner.alertForm.ProgressValue = this.counterScope.i;
                 if (this.message.Subject != null)
                 {
-                    this.previewScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                    this.previewScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject + @" Folder";
                 }
             }
         }
@@ -301,7 +301,7 @@ namespace BradeFen
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void ShowPreparing()
             {
-                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath().ToString() + @" Folder";
+                this.previewScope.owner.alertForm.prStatus = @"Preparing to export " + this.folderInfo.RetrieveFullPath() + @" Folder";
             }
         }
 
@@ -339,7 +339,7 @@ namespace BradeFen
                 this.previewScope.owner.alertForm.ProgressValue = this.counterScope.i;
                 if (this.message.Subject != null)
                 {
-                    this.previewScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject.ToString() + @" Folder";
+                    this.previewScope.owner.alertForm.prStatus = @"Exported : " + this.counterScope.i + @" Out Of : " + this.counterScope.counter + @" - " + this.message.Subject + @" Folder";
                 }
             }
         }

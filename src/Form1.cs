@@ -268,8 +268,7 @@ namespace BradeFen
         /// <param name="e"></param>
         private void OnLoadPstDoWork(object sender, DoWorkEventArgs e)
         {
-            BackgroundWorker worker = sender as BackgroundWorker;
-            this.currentWorker = worker;
+            this.currentWorker = sender as BackgroundWorker;
             System.Threading.Thread.Sleep(500);
 
 
@@ -643,8 +642,7 @@ namespace BradeFen
         /// <param name="e"></param>
         private void OnExportDoWork(object sender, DoWorkEventArgs e)
         {
-            BackgroundWorker worker = sender as BackgroundWorker;
-            this.currentWorker = worker;
+            this.currentWorker = sender as BackgroundWorker;
             System.Threading.Thread.Sleep(500);
 
             if (folderTreeView.InvokeRequired)
